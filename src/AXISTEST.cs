@@ -1,0 +1,14 @@
+using UnityEngine;
+
+[System.Serializable]
+public class AXISTEST : MonoBehaviour {
+
+	public AXISTEST () {}
+	/// <summary>
+	/// Shows the raw "HOR" axis value on this object's TextMesh each frame.
+	/// </summary>
+	public virtual void Update ()
+	{
+		((TextMesh)GetComponent(typeof(TextMesh))).text = Input.GetAxis("HOR").ToString();
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ManageUnlockables : MonoBehaviour {
+
+	/// <summary>
+	/// Sprite name "NoHat" must exist in the collection as the default when no hat is equipped.
+	/// </summary>
+	public tk2dSprite theHat;
+
+	public ManageUnlockables () {}
+	public virtual void Start () {
+		string hat;
+		hat = PlayerPrefs.GetString("CurHat", "NoHat");
+		theHat.spriteId = theHat.GetSpriteIdByName(hat);
+	}
+}

@@ -1,0 +1,135 @@
+using UnityEngine;
+
+[System.Serializable]
+public class HatButton : MonoBehaviour {
+
+	private bool canUse = false;
+	public string hatName;
+	public int unlockType;	// 0 = stars 1=banners 2 = lvls
+	public int ammount;
+	public bool autoOwn = false;
+	private GameObject cur;
+	private GameObject bcur; // bun cur
+	private GameObject lcur; // lvl cur
+
+	public HatButton () {
+	}
+	public virtual void Awake () {
+		// Without a set name, the hat uses the sprite's current definition name, which is also its
+		// PlayerPrefs key.
+		if(string.IsNullOrEmpty(hatName))hatName = ((tk2dBaseSprite)(tk2dSprite)GetComponent(typeof(tk2dSprite))).GetCurrentSpriteDef().name;
+		int haveIt;
+		haveIt = default(int);
+		// A saved int above 0 under the hat name means owned; autoOwn skips the lookup.
+		if(!autoOwn) haveIt = PlayerPrefs.GetInt(hatName, 0); else haveIt = 1;
+		if(haveIt > 0 || autoOwn) canUse = true;
+		else
+		{
+			// Locked hats get a cost marker as a child showing ammount; which prefab depends on
+			// unlockType.
+			if(unlockType == 0) // stars
+			{
+				cur = (GameObject)Instantiate((GameObject)Resources.Load("StarCur", typeof(GameObject)), new Vector3((transform.position.x-1.5f), (transform.position.y-1.8f), transform.position.z), transform.rotation);
+				((TextMesh)cur.transform.FindChild("txtStars").GetComponent(typeof(TextMesh))).text=ammount.ToString();
+				cur.transform.parent = gameObject.transform;
+			}
+			else if(unlockType == 1) // banners
+			{
+				bcur = (GameObject)Instantiate((GameObject)Resources.Load("BannerCur", typeof(GameObject)), new Vector3((transform.position.x), (transform.position.y-3.3f), (transform.position.z-1)), transform.rotation);
+				((TextMesh)bcur.transform.FindChild("txtReqNum").GetComponent(typeof(TextMesh))).text=ammount.ToString();
+				bcur.transform.parent = gameObject.transform;
+			}
+			else if(unlockType == 2) // lvls
+			{
+				lcur = (GameObject)Instantiate((GameObject)Resources.Load("LevelCur", typeof(GameObject)), new Vector3((transform.position.x), (transform.position.y-3.3f), (transform.position.z-1)), transform.rotation);
+				((TextMesh)lcur.transform.FindChild("txtReqNum").GetComponent(typeof(TextMesh))).text=ammount.ToString();
+				lcur.transform.parent = gameObject.transform;
+			}
+		}
+	}
+	public virtual void Use ()
+	{
+		int stars;
+		GameObject buy;
+		int banners;
+		int[] lvlCans;
+		int zu;
+		int runa;
+		int yy;
+		int[] lvls;
+		if(canUse)
+		{
+			// Owned hats are equipped by name; ManageUnlockables reads "CurHat" to pick the
+			// sprite.
+			PlayerPrefs.SetString("CurHat", hatName);
+				// Blink and gooo
+			Instantiate(VarHolder.starBigPar, new Vector3((transform.position.x+3), transform.position.y, transform.position.z), transform.rotation);
+		}
+		else
+		{
+			
+			if(unlockType == 0)
+			{
+				stars = PlayerPrefs.GetInt("Stars", 0);
+				// Star hats open a purchase popup instead of unlocking directly; the popup's
+				// BuyBtn gets the cost and this object.
+				if(stars >= ammount)
+				{
+					buy = (GameObject)Instantiate((GameObject)Resources.Load("PurchasePopup", typeof(GameObject)), new Vector3(transform.position.x, (transform.position.y-0.25f), (transform.position.z+0.5f)), transform.rotation);
+					buy.transform.parent = gameObject.transform;
+					((GameObject)((Transform)buy.transform.FindChild("BuyBtn")).gameObject).SendMessage("SetAmmount", ammount);
+					((GameObject)((Transform)buy.transform.FindChild("BuyBtn")).gameObject).SendMessage("SetObj", gameObject);
+				}
+			}
+			else if(unlockType == 1)
+			{
+				banners = 0;
+				lvlCans = PlayerPrefsX.GetIntArray("Levels");
+				for(zu = 0; zu < ((System.Array)(lvlCans)).Length; zu+=1)
+				{
+					// Level code 6 is the banner state used by the level select, so banners count
+					// levels saved as 6.
+					if(lvlCans[zu] == 6)
+					{
+						banners++;
+					}
+				}
+				if(banners >= ammount)
+				{
+					Unlock();
+				}	
+			} // lvls
+			else if(unlockType == 2)
+			{
+				runa = 0;
+				lvls = PlayerPrefsX.GetIntArray("Levels");
+				for(yy = 0; yy < ((System.Array)(lvls)).Length; yy+=1)
+				{
+					// Any code above 0 counts, so unlocked but unplayed levels (1) count too.
+					if(lvls[yy] > 0)
+					{
+						runa++;
+					}
+				}
+				if(runa >= ammount)
+				{
+					Unlock();
+				}	
+			}
+		}
+	}
+	public virtual void Unlock ()
+	{
+		PlayerPrefs.SetInt(hatName, 1);
+		canUse = true;
+		// Only one marker exists, matching unlockType, so one Destroy branch is enough.
+		if(cur)Destroy(cur);
+		else if(bcur)Destroy(bcur);
+		else if(lcur)Destroy(lcur);
+		// Needs an object named "Currency" in the scene; its children refresh their text.
+		GameObject curreny = GameObject.Find("Currency");
+		curreny.BroadcastMessage("UpdateText");
+		// Unlock ends by equipping the hat at once.
+		Use();
+	}
+}
