@@ -53,5 +53,6 @@ public class CameraMove : MonoBehaviour {
 			isDragging = false;
 			havePosition = false;
 		}
+		DragMe();
 	}
 }

@@ -22,6 +22,7 @@ public class PlatFalling : MonoBehaviour {
 
     public void Start() {
         defST = smoothTime;
+        defaultColor = GetComponent<Renderer>().material.color;
         startPoint.x = gameObject.transform.position.x;
         startPoint.y = gameObject.transform.position.y;
         startPoint.z = gameObject.transform.position.z;

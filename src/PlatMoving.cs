@@ -30,6 +30,7 @@ public class PlatMoving : MonoBehaviour {
     public void Start() {
         defST = smoothTime;
         defFST = fallSmoothTime;
+        defaultColor = GetComponent<Renderer>().material.color;
 
         startPoint.x = transform.position.x;
         startPoint.y = transform.position.y;

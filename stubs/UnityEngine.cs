@@ -382,6 +382,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Floor(float f) => (float)Math.Floor(f);
+		public static float Abs(float f) => Math.Abs(f);
 		public static float Clamp01(float value) => Math.Max(0, Math.Min(1, value));
 	}
 
