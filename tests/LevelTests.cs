@@ -304,4 +304,196 @@ public class LevelTests
 		Assert.Equal(new Vector3(2, 1, 0), plat.transform.position);
 		Assert.Equal(new Color(0, 1, 0), plat.renderer.material.color);
 	}
+
+	static (GameObject plat, GameObject player, SoundManager sounds) Teleport(bool instant)
+	{
+		GameObject plat = null, player = null;
+		SoundManager sounds = null;
+		Scene.Load("Level1", () =>
+		{
+			sounds = Scene.Music();
+			(player = Scene.Make("Player", "Player")).Add<Collider>();
+			player.transform.position = new Vector3(0, 0, 2);
+			plat = Scene.Make("Teleport");
+			plat.Add<PlatTeleport>(t => (t.movePos, t.delay, t.instantTel, t.upNum) = (Scene.Make("Target", "Untagged", 10, 10).transform, instant ? 0.5f : 0, instant, 0.5f));
+		});
+		Scene.Run(1);
+		return (plat, player, sounds);
+	}
+
+	[Fact]
+	public void G10_InstantTeleportSendsThePlayerToMovePosAfterDelayKeepingItsZ()
+	{
+		var (plat, player, sounds) = Teleport(true);
+		Scene.Trigger(plat, player);
+		Scene.Run(4);
+		Assert.Equal(new Vector3(0, 0, 2), player.transform.position);
+		Scene.Run(2);
+		Assert.Equal(new Vector3(10, 10, 2), player.transform.position);
+		Assert.Equal("teleport", Scene.Played(sounds));
+		Assert.True(GameObject.Find("TeleportParticle"));
+	}
+
+	[Fact]
+	public void G10_StandingTeleportFiresOnceStandingDrainsTheRefilledCharge()
+	{
+		var (plat, player, _) = Teleport(false);
+		Scene.Trigger(plat, player, "OnTriggerExit");
+		Scene.Run(2);
+		Scene.Trigger(plat, player, "OnTriggerStay");
+		Scene.Run(1);
+		Assert.Equal(new Vector3(0, 0, 2), player.transform.position);
+		Scene.Trigger(plat, player, "OnTriggerStay");
+		Scene.Run(1);
+		Assert.Equal(new Vector3(10, 10, 2), player.transform.position);
+	}
+
+	[Fact]
+	public void G11_HeightMeterPlacesMarkersInProportionHeldWithinTheMeter()
+	{
+		HeightMeter meter = null;
+		Scene.Load("Level1", () =>
+		{
+			Scene.Make("MarkerTop", "Untagged", 0, 100);
+			Scene.Make("MarkerBottom");
+			Scene.Make("LavaMarker", "Untagged", 0, 20);
+			Scene.Make("Player", "Player", 0, 50);
+			meter = Scene.Make("Meter").Add<HeightMeter>(m => (m.topMeter, m.bottomMeter, m.playerInd, m.lavaInd) =
+				(Scene.Make("Top", "Untagged", 5, 10).transform, Scene.Make("Bottom", "Untagged", 5).transform, Scene.Make("PlayerInd").transform, Scene.Make("LavaInd").transform));
+		});
+		Scene.Run(1);
+		Assert.Equal((5f, 2f), (meter.playerInd.position.y, meter.lavaInd.position.y));
+		GameObject.Find("Player").transform.position = new Vector3(0, 300, 0);
+		GameObject.Find("LavaMarker").transform.position = new Vector3(0, -50, 0);
+		Scene.Run(1);
+		Assert.Equal((10f, 0f), (meter.playerInd.position.y, meter.lavaInd.position.y));
+	}
+
+	[Fact]
+	public void G12_SoundsPlayAndDeathStopsTheSongUntilResumed()
+	{
+		SoundManager sounds = null;
+		Scene.Load("Level1", () => sounds = Scene.Music());
+		SoundManager.inst.PlayLand();
+		SoundManager.inst.PlayBreakWall();
+		SoundManager.inst.PlayTeleport();
+		SoundManager.inst.PlayDie();
+		Assert.Equal("land break teleport die burn", Scene.Played(sounds));
+		Assert.False(sounds.audio.isPlaying);
+		SoundManager.inst.ResumeSong();
+		Assert.True(sounds.audio.isPlaying);
+	}
+
+	[Fact]
+	public void G13_MoveObjMovesEachStepWhileTheLevelRunsAndDiesAfterItsLife()
+	{
+		MoveObj rock = null;
+		Scene.Load("Level1", () => rock = Scene.Make("Rock").Add<MoveObj>(m => (m.dir, m.dies, m.life) = (new Vector3(1, 0, 0), true, 0.5f)));
+		Scene.Run(2);
+		PlayerCols.levelOver = true;
+		Scene.Run(2);
+		Assert.Equal(2, rock.transform.position.x);
+		Assert.True(rock);
+		Scene.Run(1);
+		Assert.False(rock);
+	}
+
+	[Fact]
+	public void G13_TidyObjectIsRemovedAfterItsLife()
+	{
+		GameObject dust = null;
+		Scene.Load("Level1", () => (dust = Scene.Make("Dust")).Add<TidyObject>(t => t.life = 1));
+		Scene.Run(9);
+		Assert.True(dust);
+		Scene.Run(1);
+		Assert.False(dust);
+	}
+
+	[Fact]
+	public void G13_InvisibleObjHidesItsRendererOnWaking()
+	{
+		GameObject wall = null;
+		Scene.Load("Level1", () => { (wall = Scene.Make("Wall")).Add<Renderer>(); wall.Add<InvisibleObj>(); });
+		Assert.False(wall.renderer.enabled);
+	}
+
+	[Theory]
+	[InlineData(typeof(TexturePannerDiffuse))]
+	[InlineData(typeof(TexturePannerTint))]
+	public void G13_TexturePannersScrollTheOffsetByTheirSpeedEachFrame(System.Type panner)
+	{
+		GameObject lava = null;
+		Scene.Load("Level1", () => { (lava = Scene.Make("Lava")).Add<Renderer>(); panner.GetField("scrollSpeedY").SetValue(lava.AddComponent(panner), 0.25f); });
+		Scene.Run(2);
+		Assert.Equal(new Vector2(0, 0.5f), lava.renderer.material.mainTextureOffset);
+	}
+
+	[Fact]
+	public void G13_ImmortalScriptKeepsItsObjectThroughLevelLoads()
+	{
+		GameObject music = null, other = null;
+		Scene.Load("Level1", () => { music ??= Scene.Make("Music").Add<ImmortalScript>().gameObject; other ??= Scene.Make("Other"); });
+		Application.LoadLevel("Level2");
+		Scene.Run(1);
+		Assert.True(music);
+		Assert.False(other);
+	}
+
+	[Fact]
+	public void G13_CutAwaySceneLoadsTheNextSceneAfterATenth()
+	{
+		Scene.Load("Title", () => Scene.Make("Cut").Add<CutAwayScene>());
+		Scene.Run(1);
+		Assert.Equal(0, Application.loadedLevel);
+		Scene.Run(1);
+		Assert.Equal(1, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void G13_BackToMenuQuitsOnEscape()
+	{
+		Scene.Load("Level1", () => Scene.Make("Back").Add<BackToMenu>());
+		Scene.Run(1);
+		Assert.False(Host.quitAsked);
+		Host.Press("escape");
+		Scene.Run(1);
+		Assert.True(Host.quitAsked);
+	}
+
+	[Fact]
+	public void G13_AxisTestShowsTheHorAxis()
+	{
+		TextMesh text = null;
+		Scene.Load("Level1", () => { text = Scene.Make("Axis").Add<TextMesh>(); text.gameObject.Add<AXISTEST>(); });
+		Input.axes["HOR"] = -0.5f;
+		Scene.Run(1);
+		Assert.Equal((-0.5f).ToString(), text.text);
+	}
+
+	[Fact]
+	public void G13_ScoreScriptAddsChanges()
+	{
+		ScoreScript.theScore = 0;
+		ScoreScript.ChangeScore(5);
+		ScoreScript.ChangeScore(-2);
+		Assert.Equal(3, ScoreScript.theScore);
+	}
+
+	[Fact]
+	public void G13_CameraMoveDragsTheObjectUnderThePointerUntilReleased()
+	{
+		GameObject box = null;
+		Scene.Load("Level1", () => { Scene.Camera(); (box = Scene.Make("Box", "Untagged", 2, 2)).Add<Collider>(); box.Add<CameraMove>(); });
+		Input.mousePosition = new Vector3(2.3f, 2.2f, 0);
+		Host.Press("Fire1");
+		Scene.Run(1);
+		Input.mousePosition = new Vector3(5.3f, 1.2f, 0);
+		Scene.Run(1);
+		Assert.Equal(new Vector3(5, 1, 0), box.transform.position);
+		Host.Release("Fire1");
+		Scene.Run(1);
+		Input.mousePosition = new Vector3(0, 0, 0);
+		Scene.Run(1);
+		Assert.Equal(new Vector3(5, 1, 0), box.transform.position);
+	}
 }
