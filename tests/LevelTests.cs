@@ -85,6 +85,28 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void G2_TouchOnBtnLeftRampsLeftForTouchControlsAndLiftingStops()
+	{
+		PlayerController pc = null;
+		Scene.Load("Level1", () =>
+		{
+			Input.multiTouchEnabled = true;
+			var menu = Scene.Camera().gameObject.Add<GameMenu>();
+			menu.player = (pc = Scene.Player()).gameObject;
+			pc.touchControls = true;
+			Scene.Make("BtnLeft", "MoveBtns", 5, -3).Add<Collider>();
+		});
+		GameMenu.vertMov.x = 0.5f;
+		Input.touches.Add(new Touch { position = new Vector2(5, -3), phase = TouchPhase.Stationary });
+		Scene.Run(2);
+		Assert.Equal(-0.2f, GameMenu.vertMov.x, 3);
+		Assert.True(pc.transform.position.x < 0);
+		Input.touches.Clear();
+		Scene.Run(1);
+		Assert.Equal(0, GameMenu.vertMov.x);
+	}
+
+	[Fact]
 	public void G3_DeathStopsThePlayerWithTheDieSoundAndReloadsTheLevelAfterThreeSecondsWithTheSong()
 	{
 		PlayerController pc = null;

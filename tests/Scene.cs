@@ -85,7 +85,7 @@ static class Scene
 		cam.transform.position = new Vector3(0, 0, -10);
 		cam.Add<UnityEngine.Camera>();
 		cam.Add<AudioSource>();
-		return cam.Add<TitleScreen>();
+		return cam.Add<TitleScreen>(t => t.redSpd = 0.01f);
 	}
 
 	static GameObject Prefab(string name)
