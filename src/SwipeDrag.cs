@@ -62,24 +62,24 @@ public class SwipeDrag : MonoBehaviour {
 
     public void Update()
     {
-		for (int t = 0; t < Input.touchCount; t++)
-		{
-			Touch touch = Input.GetTouch(t);
-			Touchinfo info = touchInfoArray[touch.fingerId];
-			if (touch.phase == TouchPhase.Began)
-			{
-				info = touchInfoArray[touch.fingerId] = new Touchinfo();
-				info.touchPosition = touch.position;
-				info.timeSwipeStarted = Time.time;
-				info.swipeComplete = false;
-			}
-			else if (touch.phase == TouchPhase.Moved && info != null && !info.swipeComplete)
-			{
-				float sideways = touch.position.x - info.touchPosition.x;
-				if (Mathf.Abs(sideways) >= swipeLength && Mathf.Abs(touch.position.y - info.touchPosition.y) <= swipeVariant)
-					SwipeComplete(touch, sideways < 0 ? "Left" : "Right");
-			}
-		}
+        for (int t = 0; t < Input.touchCount; t++)
+        {
+            Touch touch = Input.GetTouch(t);
+            Touchinfo info = touchInfoArray[touch.fingerId];
+            if (touch.phase == TouchPhase.Began)
+            {
+                info = touchInfoArray[touch.fingerId] = new Touchinfo();
+                info.touchPosition = touch.position;
+                info.timeSwipeStarted = Time.time;
+                info.swipeComplete = false;
+            }
+            else if (touch.phase == TouchPhase.Moved && info != null && !info.swipeComplete)
+            {
+                float sideways = touch.position.x - info.touchPosition.x;
+                if (Mathf.Abs(sideways) >= swipeLength && Mathf.Abs(touch.position.y - info.touchPosition.y) <= swipeVariant)
+                    SwipeComplete(touch, sideways < 0 ? "Left" : "Right");
+            }
+        }
         if (OUYA)
         {
             // 0.19 is a stick dead zone. CycleChange allows at most one step per slcDelay while
