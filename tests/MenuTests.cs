@@ -28,9 +28,8 @@ public class MenuTests
 			foreach (var part in new[] { "star1", "star2", "star3", "Banner", "New Text" }) Scene.Make(part, "Untagged", 0, 0, button);
 			return button;
 		}).ToArray()));
-		var worlds = new[] { 0, 5 }.Select((price, i) => Scene.Make("World" + (i + 1), "Button", 10 * i, 0, rows[0])).ToArray();
-		foreach (var (world, price) in worlds.Zip(new[] { 0, 5 }))
-			world.Add<WorldSelectButtons>(w => (w.isWorld, w.ammount, w.unlocked, w.managerThing) = (true, price, price == 0, moving));
+		var worlds = new[] { 0, 5 }.Select((price, i) => Scene.Make("World" + (i + 1), "Button", 10 * i, 0, rows[0])
+			.Add<WorldSelectButtons>(w => (w.isWorld, w.ammount, w.unlocked, w.managerThing) = (true, price, price == 0, moving)).gameObject).ToArray();
 		var refs = new[] { Scene.Make("Ref1"), Scene.Make("Ref2", "Untagged", 10) };
 		swipe = moving.Add<SwipeDrag>(s => (s.theObj, s.worlds, s.ref1, s.ref2, s.cam, s.slctThing, s.worldSelectItems, s.theMax, s.canChange, s.swipeLength, s.swipeVariant, s.smoothTime) =
 			(rows, worlds, new[] { refs[0], refs[0] }, new[] { refs[1], refs[1] }, cam.gameObject, Scene.Make("Marker"), new[] { Scene.Make("Item1"), Scene.Make("Item2"), Scene.Make("Item3") }, 1, true, 3, 1, 0.1f));
@@ -263,7 +262,7 @@ public class MenuTests
 	public void M6_HatsShowTheirMarkersUnlockByTheirKindAndArePutOn()
 	{
 		HatButton Hat(string name, int kind, int amount) => Scene.Make(name, "Button", 30).Add<HatButton>(h => (h.hatName, h.unlockType, h.ammount) = (name, kind, amount));
-		HatButton owned = null, star = null, banner = null, level = null;
+		HatButton star = null, banner = null, level = null;
 		LevelSelect(more: () =>
 		{
 			Scene.Make("Crown").Add<tk2dSprite>(s => s.spriteNames = new[] { "Crown" }).gameObject.Add<HatButton>(h => h.autoOwn = true);
