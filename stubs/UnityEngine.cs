@@ -48,8 +48,8 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
 			components.Add(c);
-			if (Host.makingPrefab) { }
-			else if (Host.pending != null) Host.pending.Add(c);
+			if (Host.makingPrefab) return c;
+			if (Host.pending != null) Host.pending.Add(c);
 			else Host.Call(c, "Awake");
 			return c;
 		}
