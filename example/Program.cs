@@ -38,7 +38,6 @@ Host.Release("Fire1");
 Frames(60);
 Console.WriteLine("Clicked button 1: loaded " + Application.loadedLevelName);
 
-var player = GameObject.FindGameObjectWithTag("Player");
 Input.axes["Horizontal"] = Input.axes["HOR"] = 1;
 for (int frame = 0; frame < 120 && !GameObject.Find("WinPopup"); frame++)
 {

@@ -534,7 +534,7 @@ namespace UnityEngine
 			Each(live, "Update");
 			foreach (var r in routines.ToList())
 			{
-				if (!r.owner || !r.owner.gameObject) routines.Remove(r);
+				if (!r.owner) routines.Remove(r);
 				else if (r.lastStep != frame && now + 1e-5 >= r.resumeAt && !Step(r)) routines.Remove(r);
 			}
 			Each(live, "OnGUI");
