@@ -68,10 +68,11 @@ namespace UnityEngine
 		public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string method, object arg) => SendMessage(method, arg, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
+		/// <summary>Calls the method on each component; no message reaches an inactive object.</summary>
 		public void SendMessage(string method, object arg, SendMessageOptions options)
 		{
 			bool received = false;
-			foreach (var c in components.ToList())
+			if (activeInHierarchy) foreach (var c in components.ToList())
 				received |= Host.Call(c, method, arg);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Console.Error.WriteLine("SendMessage " + method + " has no receiver!");
@@ -532,9 +533,10 @@ namespace UnityEngine
 			}
 			if (Time.timeScale > 0) Each(live, "FixedUpdate");
 			Each(live, "Update");
+			// A coroutine stops with its object, and when its object is deactivated.
 			foreach (var r in routines.ToList())
 			{
-				if (!r.owner) routines.Remove(r);
+				if (!Alive(r.owner)) routines.Remove(r);
 				else if (r.lastStep != frame && now + 1e-5 >= r.resumeAt && !Step(r)) routines.Remove(r);
 			}
 			Each(live, "OnGUI");

@@ -239,17 +239,19 @@ public class LevelTests
 	[Fact]
 	public void G6_TouchSwitchesTheBlockOffWithTheBreakSoundAndResetsBack()
 	{
-		GameObject block = null, player = null;
+		GameObject plat = null, block = null, player = null;
 		SoundManager sounds = null;
 		Scene.Load("Level1", () =>
 		{
 			sounds = Scene.Music();
 			player = Scene.Make("Player", "Player");
 			player.Add<Collider>();
-			block = Scene.Make("Block");
-			block.Add<PlatBlinking>(b => (b.theObj, b.switchOnTouch, b.resets, b.delay) = (block, true, true, 0.5f));
+			plat = Scene.Make("Blink");
+			plat.Add<Collider>();
+			block = Scene.Make("Block", "Untagged", 0, 0, plat);
+			plat.Add<PlatBlinking>(b => (b.theObj, b.switchOnTouch, b.resets, b.delay) = (block, true, true, 0.5f));
 		});
-		Scene.Trigger(block, player);
+		Scene.Trigger(plat, player);
 		Assert.False(block.active);
 		Assert.Equal("break", Scene.Played(sounds));
 		Scene.Run(6);
