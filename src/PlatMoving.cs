@@ -57,8 +57,9 @@ public class PlatMoving : MonoBehaviour {
         // Arrival test per direction of travel: each branch compares position with the target
         // using the sign of the offset, with 0.01 tolerance.
         if (movePos.y > startPoint.y && movePos.x > startPoint.x) {
-            // Still true every step while parked at the target, so InitFall restarts each physics
-            // step.
+            // Still true every step while parked at the target, and while a platform that moved
+            // sideways or down falls, so InitFall starts each physics step; it does nothing while
+            // the platform already falls.
             if (transform.position.y > movePos.y - 0.01f && transform.position.x > movePos.x - 0.01f) { canMove = false; StartCoroutine_Auto(InitFall()); }
         } else if (movePos.y > startPoint.y) {
             if (transform.position.y > movePos.y - 0.01f && transform.position.x < movePos.x + 0.01f) { canMove = false; StartCoroutine_Auto(InitFall()); }
@@ -92,6 +93,7 @@ public class PlatMoving : MonoBehaviour {
         }
 
         gameObject.renderer.material.color = Color.blue;
+        canReset = false;
         yield return new WaitForSeconds(delay);
         canMove = true;
     }
@@ -109,7 +111,7 @@ public class PlatMoving : MonoBehaviour {
 
     public IEnumerator InitFall() {
 
-        if (fallAfter == true) {
+        if (fallAfter == true && canFall == false) {
             if (canFall == false) {
                 vel = Vector3.zero;
                 fallSmoothTime = defFST;

@@ -16,8 +16,8 @@ public class PurchaseButtons : MonoBehaviour {
 	private GameObject OPrev;
 
 	/// <summary>
-	/// Saves the camera's A/O targets and disables swiping. ResetButtons restores both, and both
-	/// paths of Use call it before the popup is destroyed.
+	/// Saves the camera's A/O targets and disables swiping. ResetButtons restores the one this
+	/// button took, and both paths of Use call it on both buttons before the popup is destroyed.
 	/// </summary>
 	public void Awake ()
 	{
@@ -37,13 +37,13 @@ public class PurchaseButtons : MonoBehaviour {
 	{
 		if(isCancel)
 		{
-			ResetButtons();
+			popUp.BroadcastMessage("ResetButtons");
 			yield return null;
 			Destroy(popUp);
 		}
 		else
 		{
-			ResetButtons();
+			popUp.BroadcastMessage("ResetButtons");
 			int temp = PlayerPrefs.GetInt("Stars", 0);
 			// With too few stars nothing is spent or unlocked, but the popup still closes.
 			if(temp >= ammount)
@@ -68,8 +68,10 @@ public class PurchaseButtons : MonoBehaviour {
 
 	public void ResetButtons ()
 	{
-		cComp.O = OPrev;
-		cComp.A = APrev;
+		if(isCancel)
+			cComp.A = APrev;
+		else
+			cComp.O = OPrev;
 		sdObj.GetComponent<SwipeDrag>().canChange = true;
 	}
 }

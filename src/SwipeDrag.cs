@@ -73,7 +73,7 @@ public class SwipeDrag : MonoBehaviour {
                 info.timeSwipeStarted = Time.time;
                 info.swipeComplete = false;
             }
-            else if (touch.phase == TouchPhase.Moved && info != null && !info.swipeComplete)
+            else if (touch.phase == TouchPhase.Moved && info != null && !info.swipeComplete && canChange)
             {
                 float sideways = touch.position.x - info.touchPosition.x;
                 if (Mathf.Abs(sideways) >= swipeLength && Mathf.Abs(touch.position.y - info.touchPosition.y) <= swipeVariant)

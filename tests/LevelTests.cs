@@ -316,6 +316,9 @@ public class LevelTests
 		Scene.Run(20);
 		Assert.Equal(new Vector3(2, 1, 0), plat.transform.position);
 		Assert.Equal(new Color(0, 1, 0), plat.renderer.material.color);
+		Scene.Trigger(plat, player);
+		Scene.Run(30);
+		Scene.Near(new Vector3(5, 1, 0), plat.transform.position);
 	}
 
 	[Fact]
@@ -327,6 +330,9 @@ public class LevelTests
 		Scene.Run(20);
 		Assert.Equal(new Vector3(2, 1, 0), plat.transform.position);
 		Assert.Equal(new Color(0, 1, 0), plat.renderer.material.color);
+		Scene.Trigger(plat, player);
+		Scene.Run(5);
+		Assert.True(plat.transform.position.x > 4);
 	}
 
 	static (GameObject plat, GameObject player, SoundManager sounds) Teleport(bool instant)

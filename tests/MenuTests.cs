@@ -196,12 +196,16 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M4_ASwipeLeftStepsTheWorldByOneAndAShortOneDoesNot()
+	public void M4_ASwipeLeftStepsTheWorldByOneAndAShortOneOrOneUnderThePopupDoesNot()
 	{
 		LevelSelect();
 		Swipe(2);
 		Assert.Equal(0, swipe.focus);
 		Swipe(4);
+		Assert.Equal(1, swipe.focus);
+		PlayerPrefs.SetInt("Stars", 5);
+		swipe.worlds[1].SendMessage("Use");
+		Swipe(-4);
 		Assert.Equal(1, swipe.focus);
 	}
 
@@ -225,6 +229,7 @@ public class MenuTests
 	public void M5_BuyingALockedWorldSpendsStarsUnlocksItAndGivesTheButtonsBack()
 	{
 		LevelSelect();
+		Scene.cancelFirst = true;
 		var world = swipe.worlds[1];
 		Assert.Equal("5", Part(world, "StarCur", "txtStars").GetComponent<TextMesh>().text);
 		PlayerPrefs.SetInt("Stars", 4);
@@ -236,7 +241,7 @@ public class MenuTests
 		Host.Press("O");
 		Scene.Run(1);
 		Assert.Equal((2, 1, "2"), (PlayerPrefs.GetInt("Stars", 0), PlayerPrefs.GetInt("World2", 0), Text("txtStars")));
-		Assert.Equal((null, null, swipe.worlds[0], true), (Part(world, "StarCur"), Part(world, "PurchasePopup"), cam.O, swipe.canChange));
+		Assert.Equal((null, null, swipe.worlds[0], null, true), (Part(world, "StarCur"), Part(world, "PurchasePopup"), cam.O, cam.A, swipe.canChange));
 		world.SendMessage("Use");
 		Assert.Equal(1, swipe.count);
 	}
@@ -250,7 +255,7 @@ public class MenuTests
 		world.SendMessage("Use");
 		Host.Press("a");
 		Scene.Run(2);
-		Assert.Equal((null, null, true, 5), (Part(world, "PurchasePopup"), cam.A, swipe.canChange, PlayerPrefs.GetInt("Stars", 0)));
+		Assert.Equal((null, null, swipe.worlds[0], true, 5), (Part(world, "PurchasePopup"), cam.A, cam.O, swipe.canChange, PlayerPrefs.GetInt("Stars", 0)));
 		world.SendMessage("Use");
 		PlayerPrefs.SetInt("Stars", 4);
 		Host.Press("O");

@@ -7,11 +7,13 @@ using Xunit;
 /// <summary>Builds scenes as the host does: through Host's scene builder, so components wake after it returns.</summary>
 static class Scene
 {
+	public static bool cancelFirst;
 	public static readonly string[] Scenes = { "Title", "Menu", "LevelSelect", "Shop", "Credits", "Level1", "Level2", "Level3", "Level4", "Level5", "Level6", "Level7" };
 
 	public static void Load(string scene, Action build)
 	{
 		Host.Reset();
+		cancelFirst = false;
 		PlayerCols.levelOver = false;
 		GameMenu.vertMov = Vector3.zero;
 		SoundManager.inst = null;
@@ -94,7 +96,7 @@ static class Scene
 		foreach (var child in name switch
 		{
 			"WinPopup" => new[] { "NextBtn", "QuitBtn", "ReplayBtn", "star1", "star2", "star3", "Banner", "txtStars", "txtTime", "txtTimeToBeat" },
-			"PurchasePopup" => new[] { "BuyBtn", "CancelBtn" },
+			"PurchasePopup" => cancelFirst ? new[] { "CancelBtn", "BuyBtn" } : new[] { "BuyBtn", "CancelBtn" },
 			"StarCur" => new[] { "txtStars" },
 			"BannerCur" or "LevelCur" => new[] { "txtReqNum" },
 			_ => new string[0],
