@@ -112,10 +112,8 @@ public class PlatMoving : MonoBehaviour {
     public IEnumerator InitFall() {
 
         if (fallAfter == true && canFall == false) {
-            if (canFall == false) {
-                vel = Vector3.zero;
-                fallSmoothTime = defFST;
-            }
+            vel = Vector3.zero;
+            fallSmoothTime = defFST;
 
             gameObject.GetComponent<Renderer>().material.color = Color.red;
             canFall = true;
