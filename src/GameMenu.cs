@@ -62,7 +62,7 @@ public class GameMenu : MonoBehaviour {
 		var hit = new RaycastHit();
 		Debug.DrawRay(ray.origin,ray.direction*10, Color.cyan);
 		// Rays only reach 10 units, so buttons must lie within that distance of this camera.
-		if (Physics.Raycast(ray, out hit, 10)) {
+		if (Input.GetButton("Fire1") && Physics.Raycast(ray, out hit, 10)) {
 			if(hit.collider.tag == "MoveBtns")
 			{	
 				if(!startedLevel)
@@ -70,7 +70,7 @@ public class GameMenu : MonoBehaviour {
 					startedLevel = true;
 					PlayerCols.levelOver = false;
 				}
-				if(hit.collider.name == "BtnJump") player.SendMessage("MakeJump");
+				if(hit.collider.name == "BtnJump" && Input.GetButtonDown("Fire1")) player.SendMessage("MakeJump");
 
 				if(hit.collider.name == "BtnLeft")
 				{
@@ -89,8 +89,9 @@ public class GameMenu : MonoBehaviour {
 					right = false;
 				}
 			}
-			else vertMov.x = 0;
+			else { vertMov.x = 0; left = false; right = false; }
 		}
+		else { vertMov.x = 0; left = false; right = false; }
 	}
 	
 	public virtual void MultiTouchy () {

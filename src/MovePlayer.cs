@@ -12,6 +12,7 @@ public class MovePlayer : MonoBehaviour {
     private CharacterController controller;
 
     private int canJump;
+    private bool jumpHeld;
 
     private float xScale;
 
@@ -57,14 +58,15 @@ public class MovePlayer : MonoBehaviour {
         if (controller.isGrounded) { canJump = 0; }
 
 
+        // A press spends one jump however many physics steps the key is held.
+        bool jumpKey = Input.GetKey("w") || Input.GetKey("space");
         if (canJump < maxJumps) {
-            // GetKey is true every step the key is held, so holding it spends one jump per physics
-            // step until maxJumps is reached.
-            if (Input.GetKey("w") || Input.GetKey("space")) {
+            if (jumpKey && !jumpHeld) {
                 canJump++;
                 movement.y = jumpStrength;
             }
         }
+        jumpHeld = jumpKey;
 
 
         // Leaving the ground drops the platform link, so the player stops following it.

@@ -26,10 +26,11 @@ public class PlatBlinking : MonoBehaviour {
 
     public void FixedUpdate() {
         if (switchable == true && automated == true) {
-            // Cycle clears switchable before its first wait, so automated toggling happens once
-            // per delay, not every step.
-            if (resets) { StartCoroutine_Auto(Cycle()); }
+            // Toggles first so Cycle waits delay while theObj is on and offDelay while it is off.
+            // Cycle sets switchable again after its wait; without resets the block toggles once.
+            switchable = false;
             Alternate();
+            if (resets) { StartCoroutine_Auto(Cycle()); }
         }
     }
 

@@ -14,6 +14,7 @@ public class PlatFalling : MonoBehaviour {
     private Vector3 startPoint;
 
     private bool canFall;
+    private bool falling;
     public float smoothTime;
     private Vector3 vel = Vector3.zero;
     private float defST;
@@ -52,7 +53,7 @@ public class PlatFalling : MonoBehaviour {
 
     public void OnTriggerEnter(Collider col) {
 
-        if (col.tag == "Player") {
+        if (col.tag == "Player" && falling == false) {
             StartCoroutine_Auto(InitFall());
         }
 
@@ -60,6 +61,7 @@ public class PlatFalling : MonoBehaviour {
 
     public IEnumerator InitFall() {
 
+        falling = true;
         gameObject.renderer.material.color = Color.red;
         yield return new WaitForSeconds(delay);
         canFall = true;
@@ -67,5 +69,6 @@ public class PlatFalling : MonoBehaviour {
         canFall = false;
         GetComponent<Renderer>().material.color = defaultColor;
         this.transform.position = startPoint;
+        falling = false;
     }
 }

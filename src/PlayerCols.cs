@@ -58,7 +58,7 @@ public class PlayerCols : MonoBehaviour
 	{
 		if (col.tag == "Death")
 		{
-			SendMessage("ChangeGravity", 0);
+			SendMessage("ChangeGravity", 0f);
 			if(SoundManager.inst)
 				SoundManager.inst.PlayDie();
 			// Stops the timer so the shown time stays fixed during the 3 s before the reload.
@@ -68,7 +68,7 @@ public class PlayerCols : MonoBehaviour
 
 		if (col.tag == "Finish")
 		{
-			SendMessage("ChangeGravity", 0);
+			SendMessage("ChangeGravity", 0f);
 			StartCoroutine(WinScreen());
 		}
 

@@ -165,11 +165,10 @@ public class PlayerController:MonoBehaviour {
 
 	public virtual void Jumping()
 	{
-		// Allows a jump each frame the button is held until the limit, so holding Jump uses both
-		// jumps quickly.
+		// Each press allows one jump until the limit, so holding Jump does not use them all.
 		if(canJump != maxJumps)										// If we can still jump.
 		{
-			if(Input.GetButton("Jump") || Input.GetKey("w") || makeJump)
+			if(Input.GetButtonDown("Jump") || Input.GetKeyDown("w") || makeJump)
 			{
 				canJump++;
 				moveDirection.y = jumpSpeed;

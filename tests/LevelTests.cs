@@ -26,15 +26,20 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void G1_HoldingJumpSpendsMaxJumpsThenLandingRefillsThemWithTheLandSound()
+	public void G1_EachJumpPressSpendsOneJumpUpToMaxJumpsThenLandingRefillsThemWithTheLandSound()
 	{
 		PlayerController pc = null;
 		SoundManager sounds = null;
 		Scene.Load("Level1", () => { pc = Scene.Player(); sounds = Scene.Music(); });
 		Host.Press("Jump");
 		Scene.Run(3);
-		Assert.Equal(2, pc.canJump);
+		Assert.Equal(1, pc.canJump);
 		Assert.True(pc.moveDirection.y < pc.jumpSpeed);
+		Host.Release("Jump");
+		Scene.Run(1);
+		Host.Press("Jump");
+		Scene.Run(1);
+		Assert.Equal(2, pc.canJump);
 		pc.MakeJump();
 		Host.Release("Jump");
 		Scene.Run(30);
@@ -60,7 +65,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void G2_PointerOnMoveButtonsRampsVertMovAndJumps()
+	public void G2_PointerHeldOnMoveButtonsRampsVertMovAndJumpsAndStopsOffThem()
 	{
 		PlayerController pc = null;
 		Scene.Load("Level1", () =>
@@ -71,12 +76,26 @@ public class LevelTests
 			Scene.Make("BtnJump", "MoveBtns", 7, -3).Add<Collider>();
 		});
 		PlayerCols.levelOver = true;
+		Input.mousePosition = new Vector3(7, -3, 0);
+		Scene.Run(2);
 		Input.mousePosition = new Vector3(5, -3, 0);
+		Scene.Run(1);
+		Assert.Equal((0, 0f), (pc.canJump, GameMenu.vertMov.x));
+		Host.Press("Fire1");
 		Scene.Run(3);
 		Assert.Equal(0.3f, GameMenu.vertMov.x, 3);
 		Assert.False(PlayerCols.levelOver);
-		Input.mousePosition = new Vector3(7, -3, 0);
+		Input.mousePosition = new Vector3(0, 5, 0);
+		Scene.Run(2);
+		Assert.Equal(0, GameMenu.vertMov.x);
+		Input.mousePosition = new Vector3(5, -3, 0);
 		Scene.Run(1);
+		Input.mousePosition = pc.transform.position;
+		Scene.Run(1);
+		Assert.Equal(0, GameMenu.vertMov.x);
+		Input.mousePosition = new Vector3(7, -3, 0);
+		Host.Press("Fire1");
+		Scene.Run(2);
 		Assert.Equal(1, pc.canJump);
 		Input.mousePosition = new Vector3(0, 5, 0);
 		Host.Press("O");
@@ -204,7 +223,7 @@ public class LevelTests
 		RotatePlayer turner = null;
 		Scene.Load("Level1", () =>
 		{
-			mover = Scene.Make("Player", "Player").Add<CharacterController>().gameObject.Add<MovePlayer>(m => (m.speed, m.maxJumps, m.jumpStrength) = (2, 1, 1));
+			mover = Scene.Make("Player", "Player").Add<CharacterController>().gameObject.Add<MovePlayer>(m => (m.speed, m.maxJumps, m.jumpStrength, m.gravitySpd) = (2, 2, 2, 10));
 			turner = Scene.Make("Sprite").Add<RotatePlayer>();
 		});
 		Input.axes["Horizontal"] = -1;
@@ -215,25 +234,35 @@ public class LevelTests
 		Assert.Equal(-1, turner.transform.localScale.x);
 		Host.Press("w");
 		Scene.Run(1);
-		Assert.Equal(1, mover.transform.position.y);
+		Assert.Equal(2, mover.transform.position.y);
+		Scene.Run(1);
+		Host.Release("w");
+		Scene.Run(1);
+		Host.Press("w");
+		Scene.Run(1);
+		Assert.Equal(4, mover.transform.position.y, 3);
 	}
 
-	[Fact]
-	public void G6_BlinkingPlatformTogglesAfterStartDelayOnItsTimer()
+	[Theory]
+	[InlineData(true, 0f, "11111111110000001111110000")]
+	[InlineData(true, 1f, "11111111110000000000011111")]
+	[InlineData(false, 0f, "11111111110000000000000000")]
+	public void G6_BlinkingPlatformTogglesAfterStartDelayOnItsTimer(bool resets, float offDelay, string states)
 	{
 		GameObject block = null;
 		Scene.Load("Level1", () =>
 		{
 			var plat = Scene.Make("Blink");
 			block = Scene.Make("Block", "Untagged", 0, 0, plat);
-			plat.Add<PlatBlinking>(b => (b.theObj, b.automated, b.resets, b.startDelay, b.delay) = (block, true, true, 1, 0.5f));
+			plat.Add<PlatBlinking>(b => (b.theObj, b.automated, b.resets, b.startDelay, b.delay, b.offDelay) = (block, true, resets, 1, 0.5f, offDelay));
 		});
-		Scene.Run(10);
-		Assert.True(block.active);
-		Scene.Run(1);
-		Assert.False(block.active);
-		Scene.Run(6);
-		Assert.True(block.active);
+		var seen = "";
+		for (int i = 0; i < states.Length; i++)
+		{
+			Scene.Run(1);
+			seen += block.active ? "1" : "0";
+		}
+		Assert.Equal(states, seen);
 	}
 
 	[Fact]
