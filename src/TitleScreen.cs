@@ -81,7 +81,7 @@ public class TitleScreen : MonoBehaviour
         if (Input.GetButtonDown("Fire1"))
         {
             // The raycast uses this object's camera, so the script must sit on the camera.
-            Ray ray = (camera as Camera).ScreenPointToRay(Input.mousePosition);
+            Ray ray = camera.ScreenPointToRay(Input.mousePosition);
             RaycastHit ray_hit = default(RaycastHit);
             Debug.DrawRay(ray.origin, (ray.direction * 100), Color.cyan);
             if (Physics.Raycast(ray, out ray_hit, 100))
@@ -116,7 +116,7 @@ public class TitleScreen : MonoBehaviour
                 RaycastHit ray_hit2;
                 if (Input.GetTouch(c).phase == TouchPhase.Began)
                 {
-                    ray = (camera as Camera).ScreenPointToRay(Input.GetTouch(c).position);
+                    ray = camera.ScreenPointToRay(Input.GetTouch(c).position);
                     ray_hit2 = default(RaycastHit);
                     Debug.DrawRay(ray.origin, (ray.direction * 100), Color.cyan);
                     if (Physics.Raycast(ray, out ray_hit2, 100))

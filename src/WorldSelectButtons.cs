@@ -23,7 +23,7 @@ public class WorldSelectButtons : MonoBehaviour
             {
                 // The star-price marker is placed below-left of the button and parented so it
                 // moves with it.
-                cur = Instantiate(Resources.Load("StarCur", typeof(GameObject)) as GameObject, new Vector3((transform.position.x - 1.5f), (transform.position.y - 1.8f), transform.position.z), transform.rotation) as GameObject;
+                cur = Instantiate(Resources.Load("StarCur", typeof(GameObject)), new Vector3((transform.position.x - 1.5f), (transform.position.y - 1.8f), transform.position.z), transform.rotation) as GameObject;
                 (cur.transform.FindChild("txtStars").GetComponent(typeof(TextMesh)) as TextMesh).text = ammount.ToString();
                 cur.transform.parent = gameObject.transform;
             }
@@ -52,10 +52,10 @@ public class WorldSelectButtons : MonoBehaviour
                 if ((stars >= ammount))
                 {
                     // The popup is placed one unit behind the button on z and parented to it.
-                    GameObject pop = Instantiate(Resources.Load("PurchasePopup", typeof(GameObject)) as GameObject, new Vector3(transform.position.x, (transform.position.y - 0.25f), (transform.position.z + 1)), transform.rotation) as GameObject;
+                    GameObject pop = Instantiate(Resources.Load("PurchasePopup", typeof(GameObject)), new Vector3(transform.position.x, (transform.position.y - 0.25f), (transform.position.z + 1)), transform.rotation) as GameObject;
                     pop.transform.parent = gameObject.transform;
-                    (pop.transform.FindChild("BuyBtn") as Transform).SendMessage("SetAmmount", ammount);
-                    (pop.transform.FindChild("BuyBtn") as Transform).SendMessage("SetObj", gameObject);
+                    pop.transform.FindChild("BuyBtn").SendMessage("SetAmmount", ammount);
+                    pop.transform.FindChild("BuyBtn").SendMessage("SetObj", gameObject);
                 }
             }
         }
@@ -70,7 +70,7 @@ public class WorldSelectButtons : MonoBehaviour
         PlayerPrefs.SetInt(gameObject.name, 1);
         unlocked = true;
         // The price marker exists only for worlds that started locked.
-        if ((cur as UnityEngine.Object))
+        if (cur)
             Destroy(cur);
         GameObject curr = GameObject.Find("Currency");
         curr.BroadcastMessage("UpdateText");

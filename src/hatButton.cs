@@ -17,7 +17,7 @@ public class HatButton : MonoBehaviour {
 	public virtual void Awake () {
 		// Without a set name, the hat uses the sprite's current definition name, which is also its
 		// PlayerPrefs key.
-		if(string.IsNullOrEmpty(hatName))hatName = ((tk2dBaseSprite)(tk2dSprite)GetComponent(typeof(tk2dSprite))).GetCurrentSpriteDef().name;
+		if(string.IsNullOrEmpty(hatName))hatName = ((tk2dSprite)GetComponent(typeof(tk2dSprite))).GetCurrentSpriteDef().name;
 		int haveIt;
 		haveIt = default(int);
 		// A saved int above 0 under the hat name means owned; autoOwn skips the lookup.
@@ -29,19 +29,19 @@ public class HatButton : MonoBehaviour {
 			// unlockType.
 			if(unlockType == 0) // stars
 			{
-				cur = (GameObject)Instantiate((GameObject)Resources.Load("StarCur", typeof(GameObject)), new Vector3((transform.position.x-1.5f), (transform.position.y-1.8f), transform.position.z), transform.rotation);
+				cur = (GameObject)Instantiate(Resources.Load("StarCur", typeof(GameObject)), new Vector3((transform.position.x-1.5f), (transform.position.y-1.8f), transform.position.z), transform.rotation);
 				((TextMesh)cur.transform.FindChild("txtStars").GetComponent(typeof(TextMesh))).text=ammount.ToString();
 				cur.transform.parent = gameObject.transform;
 			}
 			else if(unlockType == 1) // banners
 			{
-				bcur = (GameObject)Instantiate((GameObject)Resources.Load("BannerCur", typeof(GameObject)), new Vector3((transform.position.x), (transform.position.y-3.3f), (transform.position.z-1)), transform.rotation);
+				bcur = (GameObject)Instantiate(Resources.Load("BannerCur", typeof(GameObject)), new Vector3((transform.position.x), (transform.position.y-3.3f), (transform.position.z-1)), transform.rotation);
 				((TextMesh)bcur.transform.FindChild("txtReqNum").GetComponent(typeof(TextMesh))).text=ammount.ToString();
 				bcur.transform.parent = gameObject.transform;
 			}
 			else if(unlockType == 2) // lvls
 			{
-				lcur = (GameObject)Instantiate((GameObject)Resources.Load("LevelCur", typeof(GameObject)), new Vector3((transform.position.x), (transform.position.y-3.3f), (transform.position.z-1)), transform.rotation);
+				lcur = (GameObject)Instantiate(Resources.Load("LevelCur", typeof(GameObject)), new Vector3((transform.position.x), (transform.position.y-3.3f), (transform.position.z-1)), transform.rotation);
 				((TextMesh)lcur.transform.FindChild("txtReqNum").GetComponent(typeof(TextMesh))).text=ammount.ToString();
 				lcur.transform.parent = gameObject.transform;
 			}
@@ -75,17 +75,17 @@ public class HatButton : MonoBehaviour {
 				// BuyBtn gets the cost and this object.
 				if(stars >= ammount)
 				{
-					buy = (GameObject)Instantiate((GameObject)Resources.Load("PurchasePopup", typeof(GameObject)), new Vector3(transform.position.x, (transform.position.y-0.25f), (transform.position.z+0.5f)), transform.rotation);
+					buy = (GameObject)Instantiate(Resources.Load("PurchasePopup", typeof(GameObject)), new Vector3(transform.position.x, (transform.position.y-0.25f), (transform.position.z+0.5f)), transform.rotation);
 					buy.transform.parent = gameObject.transform;
-					((GameObject)((Transform)buy.transform.FindChild("BuyBtn")).gameObject).SendMessage("SetAmmount", ammount);
-					((GameObject)((Transform)buy.transform.FindChild("BuyBtn")).gameObject).SendMessage("SetObj", gameObject);
+					buy.transform.FindChild("BuyBtn").gameObject.SendMessage("SetAmmount", ammount);
+					buy.transform.FindChild("BuyBtn").gameObject.SendMessage("SetObj", gameObject);
 				}
 			}
 			else if(unlockType == 1)
 			{
 				banners = 0;
 				lvlCans = PlayerPrefsX.GetIntArray("Levels");
-				for(zu = 0; zu < ((System.Array)(lvlCans)).Length; zu+=1)
+				for(zu = 0; zu < lvlCans.Length; zu+=1)
 				{
 					// Level code 6 is the banner state used by the level select, so banners count
 					// levels saved as 6.
@@ -103,7 +103,7 @@ public class HatButton : MonoBehaviour {
 			{
 				runa = 0;
 				lvls = PlayerPrefsX.GetIntArray("Levels");
-				for(yy = 0; yy < ((System.Array)(lvls)).Length; yy+=1)
+				for(yy = 0; yy < lvls.Length; yy+=1)
 				{
 					// Any code above 0 counts, so unlocked but unplayed levels (1) count too.
 					if(lvls[yy] > 0)

@@ -12,65 +12,65 @@ public class ManageLevelSelect : MonoBehaviour {
 		pls = PlayerPrefsX.GetIntArray("Levels");
 		// First run saves the inspector codes as the defaults; afterwards saved codes replace
 		// them, so lvlCode must be at least as long as levels.
-		if(((System.Array)(pls)).Length<1)	PlayerPrefsX.SetIntArray("Levels", lvlCode);
+		if(pls.Length<1)	PlayerPrefsX.SetIntArray("Levels", lvlCode);
 		else lvlCode = pls;
 
 		int i;
-		for(i = 0; i < ((System.Array)(levels)).Length; i+=1)
+		for(i = 0; i < levels.Length; i+=1)
 		{
 			int ran = lvlCode[i];
 			// Codes: 0 locked, 1 unplayed, 2 to 5 stars shown, 6 all stars plus banner.
 			if(ran == 0)	//lock that level
 			{
-				((tk2dSprite)(tk2dSprite)levels[i].GetComponent(typeof(tk2dSprite))).spriteId = ((tk2dSprite)(tk2dSprite)levels[i].GetComponent(typeof(tk2dSprite))).GetSpriteIdByName("buttonLocked");
+				((tk2dSprite)levels[i].GetComponent(typeof(tk2dSprite))).spriteId = ((tk2dSprite)levels[i].GetComponent(typeof(tk2dSprite))).GetSpriteIdByName("buttonLocked");
 				levels[i].transform.Find("New Text").gameObject.active = false;
 				levels[i].collider.enabled = false;
-				((GameObject)((Transform)levels[i].transform.Find("star1")).gameObject).active = false;
-				((GameObject)((Transform)levels[i].transform.Find("star2")).gameObject).active = false;
-				((GameObject)((Transform)levels[i].transform.Find("star3")).gameObject).active = false;
-				((GameObject)((Transform)levels[i].transform.Find("Banner")).gameObject).SetActiveRecursively(false);
+				levels[i].transform.Find("star1").gameObject.active = false;
+				levels[i].transform.Find("star2").gameObject.active = false;
+				levels[i].transform.Find("star3").gameObject.active = false;
+				levels[i].transform.Find("Banner").gameObject.SetActiveRecursively(false);
 			}
 			else if(ran == 1)	// lvl = never played.
 			{
-				((GameObject)((Transform)levels[i].transform.Find("star1")).gameObject).active = false;
-				((GameObject)((Transform)levels[i].transform.Find("star2")).gameObject).active = false;
-				((GameObject)((Transform)levels[i].transform.Find("star3")).gameObject).active = false;
-				((GameObject)((Transform)levels[i].transform.Find("Banner")).gameObject).SetActiveRecursively(false);
+				levels[i].transform.Find("star1").gameObject.active = false;
+				levels[i].transform.Find("star2").gameObject.active = false;
+				levels[i].transform.Find("star3").gameObject.active = false;
+				levels[i].transform.Find("Banner").gameObject.SetActiveRecursively(false);
 			}
 			else if(ran == 2)
 			{
-				((GameObject)((Transform)levels[i].transform.Find("star1")).gameObject).active = true;
-				((GameObject)((Transform)levels[i].transform.Find("star2")).gameObject).active = false;
-				((GameObject)((Transform)levels[i].transform.Find("star3")).gameObject).active = false;
-				((GameObject)((Transform)levels[i].transform.Find("Banner")).gameObject).SetActiveRecursively(false);
+				levels[i].transform.Find("star1").gameObject.active = true;
+				levels[i].transform.Find("star2").gameObject.active = false;
+				levels[i].transform.Find("star3").gameObject.active = false;
+				levels[i].transform.Find("Banner").gameObject.SetActiveRecursively(false);
 			}
 			else if(ran == 3)
 			{
-				((GameObject)((Transform)levels[i].transform.Find("star1")).gameObject).active = true;
-				((GameObject)((Transform)levels[i].transform.Find("star2")).gameObject).active = true;
-				((GameObject)((Transform)levels[i].transform.Find("star3")).gameObject).active = false;
-				((GameObject)((Transform)levels[i].transform.Find("Banner")).gameObject).SetActiveRecursively(false);
+				levels[i].transform.Find("star1").gameObject.active = true;
+				levels[i].transform.Find("star2").gameObject.active = true;
+				levels[i].transform.Find("star3").gameObject.active = false;
+				levels[i].transform.Find("Banner").gameObject.SetActiveRecursively(false);
 			}
 			else if(ran == 4)
 			{
-				((GameObject)((Transform)levels[i].transform.Find("star1")).gameObject).active = true;
-				((GameObject)((Transform)levels[i].transform.Find("star3")).gameObject).active = true;
-				((GameObject)((Transform)levels[i].transform.Find("star2")).gameObject).active = false;
-				((GameObject)((Transform)levels[i].transform.Find("Banner")).gameObject).SetActiveRecursively(false);
+				levels[i].transform.Find("star1").gameObject.active = true;
+				levels[i].transform.Find("star3").gameObject.active = true;
+				levels[i].transform.Find("star2").gameObject.active = false;
+				levels[i].transform.Find("Banner").gameObject.SetActiveRecursively(false);
 			}
 			else if(ran == 5)	// All 3 but no banner
 			{
-				((GameObject)((Transform)levels[i].transform.Find("star1")).gameObject).active = true;
-				((GameObject)((Transform)levels[i].transform.Find("star2")).gameObject).active = true;
-				((GameObject)((Transform)levels[i].transform.Find("star3")).gameObject).active = true;
-				((GameObject)((Transform)levels[i].transform.Find("Banner")).gameObject).SetActiveRecursively(false);
+				levels[i].transform.Find("star1").gameObject.active = true;
+				levels[i].transform.Find("star2").gameObject.active = true;
+				levels[i].transform.Find("star3").gameObject.active = true;
+				levels[i].transform.Find("Banner").gameObject.SetActiveRecursively(false);
 			}
 			else if(ran == 6)	// banner baby.
 			{
-				((GameObject)((Transform)levels[i].transform.Find("star1")).gameObject).active = true;
-				((GameObject)((Transform)levels[i].transform.Find("star2")).gameObject).active = true;
-				((GameObject)((Transform)levels[i].transform.Find("star3")).gameObject).active = true;
-				((GameObject)((Transform)levels[i].transform.Find("Banner")).gameObject).SetActiveRecursively(true);
+				levels[i].transform.Find("star1").gameObject.active = true;
+				levels[i].transform.Find("star2").gameObject.active = true;
+				levels[i].transform.Find("star3").gameObject.active = true;
+				levels[i].transform.Find("Banner").gameObject.SetActiveRecursively(true);
 			}
 		}
 	}
