@@ -36,16 +36,12 @@ public class GameMenu : MonoBehaviour {
 			// Switching direction zeroes the opposite value first, then ramps by 0.1 each frame up
 			// to about 1.1 in size.
 			if(vertMov.x > 0.01)	vertMov.x = 0;	// Can't move right
-			float x = vertMov.x;
-			if(x >= -1)	x-=0.1f;
-			vertMov.x = x;
+			if(vertMov.x >= -1)	vertMov.x -= 0.1f;
 		}
 		else if(right)
 		{
 			if(vertMov.x < -0.01)	vertMov.x = 0;
-			float x = vertMov.x;
-			if(x <= 1)x+=0.1f;
-			vertMov.x = x;
+			if(vertMov.x <= 1)	vertMov.x += 0.1f;
 		}
 	}
 	public virtual void Mouse ()

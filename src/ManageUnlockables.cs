@@ -10,8 +10,7 @@ public class ManageUnlockables : MonoBehaviour {
 
 	public ManageUnlockables () {}
 	public virtual void Start () {
-		string hat;
-		hat = PlayerPrefs.GetString("CurHat", "NoHat");
+		string hat = PlayerPrefs.GetString("CurHat", "NoHat");
 		theHat.spriteId = theHat.GetSpriteIdByName(hat);
 	}
 }

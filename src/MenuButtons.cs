@@ -19,23 +19,20 @@ public class MenuButtons : MonoBehaviour {
 	}
 	public virtual void Use ()
 	{
-		ButtonType type;
-		type = btnType;
-		if(type == ButtonType.quitButton)
+		if(btnType == ButtonType.quitButton)
 		{
 			Application.Quit();
 		}
-		else if(type == ButtonType.urlButton)
+		else if(btnType == ButtonType.urlButton)
 			Application.OpenURL(sceneString);
-		else if(type == ButtonType.levelButton)
+		else if(btnType == ButtonType.levelButton)
 		{
-			string buttonObj = gameObject.name;
 			// Assume levels are named "levelnumber"
-			Application.LoadLevel(("Level" + buttonObj));
+			Application.LoadLevel("Level" + gameObject.name);
 		}	
-		else if(type == ButtonType.menuButton)
+		else if(btnType == ButtonType.menuButton)
 			Application.LoadLevel(sceneString);
-		else if(type == ButtonType.pauseButton)
+		else if(btnType == ButtonType.pauseButton)
 		{
 			// Pause toggles on timeScale, so any other code that sets timeScale also changes what
 			// this button does next.
@@ -50,40 +47,38 @@ public class MenuButtons : MonoBehaviour {
 				Time.timeScale = 1;
 			}
 		}
-		else if(type == ButtonType.replayButton)
+		else if(btnType == ButtonType.replayButton)
 			Application.LoadLevel(Application.loadedLevel);
-		else if(type == ButtonType.nextLvlButton)
+		else if(btnType == ButtonType.nextLvlButton)
 		{
 			// if they just finished a world we want to let them start again at the beginning.
 			if(Application.loadedLevelName == "Level6" || Application.loadedLevelName == "Level15" || Application.loadedLevelName == "Level24" || Application.loadedLevelName == "Level33")	// lvls 6, 15, 24, 33.
 			{
 				theObj = GameObject.Find("MusicPlaya");
-				int para;
-				para = default(int);
-				string levelName;
-				levelName = Application.loadedLevelName;
+				int nextWorld = 0;
+				string levelName = Application.loadedLevelName;
 				if(levelName == "Level6")
 				{
-					para = 1;
+					nextWorld = 1;
 				}
 				else if(levelName == "Level15")
 				{
-					para = 2;
+					nextWorld = 2;
 				}
 				else if(levelName == "Level24")
 				{
-					para = 3;
+					nextWorld = 3;
 				}
 				else if(levelName == "Level33")
 				{
-					para = 0;
+					nextWorld = 0;
 				}
-				theObj.SendMessage("ToNextWorld", para);
+				theObj.SendMessage("ToNextWorld", nextWorld);
 				Application.LoadLevel("LevelSelect");
 			}
 			else Application.LoadLevel(Application.loadedLevel+1);
 		}
-		else if(type == ButtonType.unpause)
+		else if(btnType == ButtonType.unpause)
 		{
 			Time.timeScale = 1;
 		}

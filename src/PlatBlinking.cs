@@ -36,11 +36,8 @@ public class PlatBlinking : MonoBehaviour {
 
     public void OnTriggerEnter(Collider col) {
 
-        bool SwitchableTrigg = true;
-
-
         // Only acts while theObj is active, so touch switches a visible object off.
-        if (switchOnTouch == true && col.tag == "Player" && theObj.active == SwitchableTrigg) {
+        if (switchOnTouch == true && col.tag == "Player" && theObj.active) {
             if (SoundManager.inst) { SoundManager.inst.PlayBreakWall();}
             if (resets) { StartCoroutine_Auto(ForceCycle()); }
             // Keeps Cycle from re-enabling switching until ForceCycle finishes.

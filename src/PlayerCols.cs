@@ -74,7 +74,7 @@ public class PlayerCols : MonoBehaviour
 
 		if (col.tag == "PickUp")
 		{
-			GameObject go = (GameObject)Instantiate (starP, col.transform.position, transform.rotation);
+			Instantiate (starP, col.transform.position, transform.rotation);
 			star3 = true;
 			Destroy(col.gameObject);
 		}
@@ -86,10 +86,9 @@ public class PlayerCols : MonoBehaviour
 		// before the same scene index reloads.
 		yield return new WaitForSeconds(3);
 		
-		int holder = Application.loadedLevel;
 		if(SoundManager.inst)
 			SoundManager.inst.ResumeSong();
-		Application.LoadLevel(holder);
+		Application.LoadLevel(Application.loadedLevel);
 	}
 
 	public IEnumerator WinScreen ()
@@ -137,13 +136,13 @@ public class PlayerCols : MonoBehaviour
 
 		yield return new WaitForSeconds(0.2f);
 		star1go.active = true;
-		var pary = Instantiate (starP, star1go.transform.position, transform.rotation);
+		Instantiate (starP, star1go.transform.position, transform.rotation);
 
 		if (star2)
 		{
 			yield return new WaitForSeconds(0.2f);
 			star2go.active = true;
-			pary = Instantiate (starP, star2go.transform.position, transform.rotation);
+			Instantiate (starP, star2go.transform.position, transform.rotation);
 			starPlus++;
 		}
 
@@ -151,7 +150,7 @@ public class PlayerCols : MonoBehaviour
 		{
 			yield return new WaitForSeconds(0.2f);
 			star3go.active = true;
-			pary = Instantiate (starP, star3go.transform.position, transform.rotation);
+			Instantiate (starP, star3go.transform.position, transform.rotation);
 			starPlus++;
 		}
 

@@ -147,18 +147,14 @@ public class PlayerController:MonoBehaviour {
 	{
 		if(moveDirection.x >= .5f){
 			faceRight = true;
-			float x;
 			Vector3 scale = theSprite.transform.localScale;
-			x = xScale;
-			scale.x = x;
+			scale.x = xScale;
 			theSprite.transform.localScale	= scale;
 		}
 		else if(moveDirection.x <=-.5f){
 			faceRight = false;
-			float x;
 			Vector3 scale = theSprite.transform.localScale;
-			x = -(xScale);
-			scale.x = x;
+			scale.x = -xScale;
 			theSprite.transform.localScale	= scale;
 		}
 	}

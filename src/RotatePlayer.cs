@@ -21,18 +21,16 @@ public class RotatePlayer : MonoBehaviour {
 		if (Input.GetAxis("Horizontal") > 0)
 		{
 			faceRight = true;
-			float x = xScale;
 			Vector3 v = gameObject.transform.localScale;
-			v.x = x;
+			v.x = xScale;
 			gameObject.transform.localScale = v;
 		}
 
 		if (Input.GetAxis("Horizontal") < 0)
 		{
 			faceRight = false;
-			float x = -xScale;
 			Vector3 v = gameObject.transform.localScale;
-			v.x = x;
+			v.x = -xScale;
 			gameObject.transform.localScale = v;
 		}
 	}

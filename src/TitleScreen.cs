@@ -112,12 +112,10 @@ public class TitleScreen : MonoBehaviour
             // one frame.
             for (int c = 0; c < Input.touchCount; c++)
             {
-                Ray ray;
-                RaycastHit ray_hit2;
                 if (Input.GetTouch(c).phase == TouchPhase.Began)
                 {
-                    ray = camera.ScreenPointToRay(Input.GetTouch(c).position);
-                    ray_hit2 = default(RaycastHit);
+                    Ray ray = camera.ScreenPointToRay(Input.GetTouch(c).position);
+                    RaycastHit ray_hit2 = default(RaycastHit);
                     Debug.DrawRay(ray.origin, (ray.direction * 100), Color.cyan);
                     if (Physics.Raycast(ray, out ray_hit2, 100))
                     {

@@ -79,7 +79,6 @@ public class VarHolder : MonoBehaviour
     public IEnumerator ToNextWorld(int chg)
     {
         yield return new WaitForSeconds(1);
-        GameObject temp = GameObject.Find("MovingButtons");
-        temp.SendMessage("CurrentAddSub", chg);
+        GameObject.Find("MovingButtons").SendMessage("CurrentAddSub", chg);
     }
 }

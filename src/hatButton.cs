@@ -19,7 +19,6 @@ public class HatButton : MonoBehaviour {
 		// PlayerPrefs key.
 		if(string.IsNullOrEmpty(hatName))hatName = ((tk2dSprite)GetComponent(typeof(tk2dSprite))).GetCurrentSpriteDef().name;
 		int haveIt;
-		haveIt = default(int);
 		// A saved int above 0 under the hat name means owned; autoOwn skips the lookup.
 		if(!autoOwn) haveIt = PlayerPrefs.GetInt(hatName, 0); else haveIt = 1;
 		if(haveIt > 0 || autoOwn) canUse = true;
@@ -49,14 +48,6 @@ public class HatButton : MonoBehaviour {
 	}
 	public virtual void Use ()
 	{
-		int stars;
-		GameObject buy;
-		int banners;
-		int[] lvlCans;
-		int zu;
-		int runa;
-		int yy;
-		int[] lvls;
 		if(canUse)
 		{
 			// Owned hats are equipped by name; ManageUnlockables reads "CurHat" to pick the
@@ -70,12 +61,12 @@ public class HatButton : MonoBehaviour {
 			
 			if(unlockType == 0)
 			{
-				stars = PlayerPrefs.GetInt("Stars", 0);
+				int stars = PlayerPrefs.GetInt("Stars", 0);
 				// Star hats open a purchase popup instead of unlocking directly; the popup's
 				// BuyBtn gets the cost and this object.
 				if(stars >= ammount)
 				{
-					buy = (GameObject)Instantiate(Resources.Load("PurchasePopup", typeof(GameObject)), new Vector3(transform.position.x, (transform.position.y-0.25f), (transform.position.z+0.5f)), transform.rotation);
+					GameObject buy = (GameObject)Instantiate(Resources.Load("PurchasePopup", typeof(GameObject)), new Vector3(transform.position.x, (transform.position.y-0.25f), (transform.position.z+0.5f)), transform.rotation);
 					buy.transform.parent = gameObject.transform;
 					buy.transform.FindChild("BuyBtn").gameObject.SendMessage("SetAmmount", ammount);
 					buy.transform.FindChild("BuyBtn").gameObject.SendMessage("SetObj", gameObject);
@@ -83,9 +74,9 @@ public class HatButton : MonoBehaviour {
 			}
 			else if(unlockType == 1)
 			{
-				banners = 0;
-				lvlCans = PlayerPrefsX.GetIntArray("Levels");
-				for(zu = 0; zu < lvlCans.Length; zu+=1)
+				int banners = 0;
+				int[] lvlCans = PlayerPrefsX.GetIntArray("Levels");
+				for(int zu = 0; zu < lvlCans.Length; zu++)
 				{
 					// Level code 6 is the banner state used by the level select, so banners count
 					// levels saved as 6.
@@ -101,9 +92,9 @@ public class HatButton : MonoBehaviour {
 			} // lvls
 			else if(unlockType == 2)
 			{
-				runa = 0;
-				lvls = PlayerPrefsX.GetIntArray("Levels");
-				for(yy = 0; yy < lvls.Length; yy+=1)
+				int runa = 0;
+				int[] lvls = PlayerPrefsX.GetIntArray("Levels");
+				for(int yy = 0; yy < lvls.Length; yy++)
 				{
 					// Any code above 0 counts, so unlocked but unplayed levels (1) count too.
 					if(lvls[yy] > 0)

@@ -8,15 +8,13 @@ public class ManageLevelSelect : MonoBehaviour {
 
 	public ManageLevelSelect () {}
 	public virtual void Start () {
-		int[] pls;
-		pls = PlayerPrefsX.GetIntArray("Levels");
+		int[] pls = PlayerPrefsX.GetIntArray("Levels");
 		// First run saves the inspector codes as the defaults; afterwards saved codes replace
 		// them, so lvlCode must be at least as long as levels.
 		if(pls.Length<1)	PlayerPrefsX.SetIntArray("Levels", lvlCode);
 		else lvlCode = pls;
 
-		int i;
-		for(i = 0; i < levels.Length; i+=1)
+		for(int i = 0; i < levels.Length; i++)
 		{
 			int ran = lvlCode[i];
 			// Codes: 0 locked, 1 unplayed, 2 to 5 stars shown, 6 all stars plus banner.
