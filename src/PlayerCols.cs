@@ -125,9 +125,9 @@ public class PlayerCols : MonoBehaviour
 		// VarHolder.times and the "Levels" array line up.
 		int lvl = Application.loadedLevel - 5;
 		TextMesh txtAwardTime = popUp.transform.Find("txtTimeToBeat").GetComponent<TextMesh>();
-		float nm = Convert.ToSingle(VarHolder.times[lvl]);
-		int aSecs = (int)nm;
-		float aFrac = nm;
+		float awardTime = Convert.ToSingle(VarHolder.times[lvl]);
+		int aSecs = (int)awardTime;
+		float aFrac = awardTime;
 		aFrac -= aSecs;
 		aFrac *= 10;
 		// The award time is stored in seconds and printed with 0 minutes. Example: 42.5 gives
@@ -178,30 +178,30 @@ public class PlayerCols : MonoBehaviour
 		// the pickup, 5 got both over separate runs, 6 got both in one run.
 		int[] arr = PlayerPrefsX.GetIntArray("Levels");
 		int lvl = Application.loadedLevel - 5;
-		float timeA = Convert.ToSingle(VarHolder.times[lvl]);
-		int cStar = arr[lvl];
-		int star = 2;
+		float awardTime = Convert.ToSingle(VarHolder.times[lvl]);
+		int savedCode = arr[lvl];
+		int code = 2;
 		
-		if (timeTaken < timeA)
+		if (timeTaken < awardTime)
 		{
 			star2 = true;
-			star = 3;
+			code = 3;
 		}
 		else if(star3)
-			star = 4;
+			code = 4;
 		// Earns 5 when this run adds the half that the saved best lacked, e.g. saved 3 (time) plus
 		// a pickup now.
-		if((cStar == 3 && star3) || (cStar == 4 && star2))
-			star = 5;
+		if((savedCode == 3 && star3) || (savedCode == 4 && star2))
+			code = 5;
 		if(star2 && star3)
 		{
 			banner = true;
-			star = 6;
+			code = 6;
 		}
 
 		// The saved code only ever rises, so a worse run never lowers it.
-		if(star > cStar)
-			arr[lvl] = star;
+		if(code > savedCode)
+			arr[lvl] = code;
 		
 		//unlocks next level
 		if(arr[lvl + 1] == 0)

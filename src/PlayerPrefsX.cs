@@ -116,11 +116,11 @@ public class PlayerPrefsX : MonoBehaviour
 		if(PlayerPrefs.HasKey(key))
 			return GetFloatArray(key);
 
-		var boolArray = new float[defaultSize];
+		var floatArray = new float[defaultSize];
 		for(var i = 0; i < defaultSize; i++)
-			boolArray[i] = defaultValue;
+			floatArray[i] = defaultValue;
 
-		return boolArray;
+		return floatArray;
 	}
 
 	public static bool SetStringArray(string key, string[] stringArray, char separator)

@@ -44,12 +44,12 @@ public class PurchaseButtons : MonoBehaviour {
 		else
 		{
 			popUp.BroadcastMessage("ResetButtons");
-			int temp = PlayerPrefs.GetInt("Stars", 0);
+			int stars = PlayerPrefs.GetInt("Stars", 0);
 			// With too few stars nothing is spent or unlocked, but the popup still closes.
-			if(temp >= ammount)
+			if(stars >= ammount)
 			{
-				temp -= ammount;
-				PlayerPrefs.SetInt("Stars", temp);
+				stars -= ammount;
+				PlayerPrefs.SetInt("Stars", stars);
 				theObj.SendMessage("Unlock");
 			}
 			Destroy(popUp);

@@ -82,22 +82,22 @@ public class TitleScreen : MonoBehaviour
         {
             // The raycast uses this object's camera, so the script must sit on the camera.
             Ray ray = camera.ScreenPointToRay(Input.mousePosition);
-            RaycastHit ray_hit = default(RaycastHit);
+            RaycastHit hit = default(RaycastHit);
             Debug.DrawRay(ray.origin, (ray.direction * 100), Color.cyan);
-            if (Physics.Raycast(ray, out ray_hit, 100))
+            if (Physics.Raycast(ray, out hit, 100))
             {
-                if (ray_hit.collider.tag == "Button")
+                if (hit.collider.tag == "Button")
                 {
                     // Time scale is restored before the fade, since OnGUI's fade advances with
                     // deltaTime and would stall at a scale of zero.
                     Time.timeScale = 1;
-                    theButton = ray_hit.collider.gameObject;
+                    theButton = hit.collider.gameObject;
                     Transition();
                 }
                 // A toggle fires Use at once and starts no fade.
-                if (ray_hit.collider.tag == "btnToggle")
+                if (hit.collider.tag == "btnToggle")
                 {
-                    theButton = ray_hit.collider.gameObject;
+                    theButton = hit.collider.gameObject;
                     theButton.SendMessage("Use");
                 }
             }
@@ -115,19 +115,19 @@ public class TitleScreen : MonoBehaviour
                 if (Input.GetTouch(c).phase == TouchPhase.Began)
                 {
                     Ray ray = camera.ScreenPointToRay(Input.GetTouch(c).position);
-                    RaycastHit ray_hit2 = default(RaycastHit);
+                    RaycastHit hit = default(RaycastHit);
                     Debug.DrawRay(ray.origin, (ray.direction * 100), Color.cyan);
-                    if (Physics.Raycast(ray, out ray_hit2, 100))
+                    if (Physics.Raycast(ray, out hit, 100))
                     {
-                        if (ray_hit2.collider.tag == "Button")
+                        if (hit.collider.tag == "Button")
                         {
                             Time.timeScale = 1;
-                            theButton = ray_hit2.collider.gameObject;
+                            theButton = hit.collider.gameObject;
                             Transition();
                         }
-                        if (ray_hit2.collider.tag == "btnToggle")
+                        if (hit.collider.tag == "btnToggle")
                         {
-                            theButton = ray_hit2.collider.gameObject;
+                            theButton = hit.collider.gameObject;
                             theButton.SendMessage("Use");
                         }
                     }

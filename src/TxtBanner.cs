@@ -9,11 +9,11 @@ public class TxtBanner : MonoBehaviour
     public void UpdateText()
     {
         // Counts saved level entries equal to 6, and shows that count.
-        int amm = 0;
-        int[] c = PlayerPrefsX.GetIntArray("Levels");
-        for (int g = 0; g < c.Length; g++)
-            if ((c[g] == 6))
-                amm++;
-        (GetComponent(typeof(TextMesh)) as TextMesh).text = amm.ToString();
+        int banners = 0;
+        int[] codes = PlayerPrefsX.GetIntArray("Levels");
+        for (int i = 0; i < codes.Length; i++)
+            if ((codes[i] == 6))
+                banners++;
+        (GetComponent(typeof(TextMesh)) as TextMesh).text = banners.ToString();
     }
 }

@@ -9,7 +9,7 @@ public class WorldSelectButtons : MonoBehaviour
     public bool isWorld;
     public bool unlocked;
     public int ammount;
-    private GameObject cur;
+    private GameObject starCur;
 
     public void Awake()
     {
@@ -23,9 +23,9 @@ public class WorldSelectButtons : MonoBehaviour
             {
                 // The star-price marker is placed below-left of the button and parented so it
                 // moves with it.
-                cur = Instantiate(Resources.Load("StarCur", typeof(GameObject)), new Vector3((transform.position.x - 1.5f), (transform.position.y - 1.8f), transform.position.z), transform.rotation) as GameObject;
-                (cur.transform.FindChild("txtStars").GetComponent(typeof(TextMesh)) as TextMesh).text = ammount.ToString();
-                cur.transform.parent = gameObject.transform;
+                starCur = Instantiate(Resources.Load("StarCur", typeof(GameObject)), new Vector3((transform.position.x - 1.5f), (transform.position.y - 1.8f), transform.position.z), transform.rotation) as GameObject;
+                (starCur.transform.FindChild("txtStars").GetComponent(typeof(TextMesh)) as TextMesh).text = ammount.ToString();
+                starCur.transform.parent = gameObject.transform;
             }
         }
     }
@@ -70,10 +70,10 @@ public class WorldSelectButtons : MonoBehaviour
         PlayerPrefs.SetInt(gameObject.name, 1);
         unlocked = true;
         // The price marker exists only for worlds that started locked.
-        if (cur)
-            Destroy(cur);
-        GameObject curr = GameObject.Find("Currency");
-        curr.BroadcastMessage("UpdateText");
+        if (starCur)
+            Destroy(starCur);
+        GameObject currency = GameObject.Find("Currency");
+        currency.BroadcastMessage("UpdateText");
         // Needs VarHolder to have woken first, so its particle prefab is loaded.
         Instantiate(VarHolder.starBigPar, new Vector3((transform.position.x + 3), transform.position.y, transform.position.z), transform.rotation);
     }

@@ -8,9 +8,9 @@ public class HatButton : MonoBehaviour {
 	public int unlockType;	// 0 = stars 1=banners 2 = lvls
 	public int ammount;
 	public bool autoOwn = false;
-	private GameObject cur;
-	private GameObject bcur; // bun cur
-	private GameObject lcur; // lvl cur
+	private GameObject starCur;
+	private GameObject bannerCur;
+	private GameObject levelCur;
 
 	public HatButton () {
 	}
@@ -28,21 +28,21 @@ public class HatButton : MonoBehaviour {
 			// unlockType.
 			if(unlockType == 0) // stars
 			{
-				cur = (GameObject)Instantiate(Resources.Load("StarCur", typeof(GameObject)), new Vector3((transform.position.x-1.5f), (transform.position.y-1.8f), transform.position.z), transform.rotation);
-				((TextMesh)cur.transform.FindChild("txtStars").GetComponent(typeof(TextMesh))).text=ammount.ToString();
-				cur.transform.parent = gameObject.transform;
+				starCur = (GameObject)Instantiate(Resources.Load("StarCur", typeof(GameObject)), new Vector3((transform.position.x-1.5f), (transform.position.y-1.8f), transform.position.z), transform.rotation);
+				((TextMesh)starCur.transform.FindChild("txtStars").GetComponent(typeof(TextMesh))).text=ammount.ToString();
+				starCur.transform.parent = gameObject.transform;
 			}
 			else if(unlockType == 1) // banners
 			{
-				bcur = (GameObject)Instantiate(Resources.Load("BannerCur", typeof(GameObject)), new Vector3((transform.position.x), (transform.position.y-3.3f), (transform.position.z-1)), transform.rotation);
-				((TextMesh)bcur.transform.FindChild("txtReqNum").GetComponent(typeof(TextMesh))).text=ammount.ToString();
-				bcur.transform.parent = gameObject.transform;
+				bannerCur = (GameObject)Instantiate(Resources.Load("BannerCur", typeof(GameObject)), new Vector3((transform.position.x), (transform.position.y-3.3f), (transform.position.z-1)), transform.rotation);
+				((TextMesh)bannerCur.transform.FindChild("txtReqNum").GetComponent(typeof(TextMesh))).text=ammount.ToString();
+				bannerCur.transform.parent = gameObject.transform;
 			}
 			else if(unlockType == 2) // lvls
 			{
-				lcur = (GameObject)Instantiate(Resources.Load("LevelCur", typeof(GameObject)), new Vector3((transform.position.x), (transform.position.y-3.3f), (transform.position.z-1)), transform.rotation);
-				((TextMesh)lcur.transform.FindChild("txtReqNum").GetComponent(typeof(TextMesh))).text=ammount.ToString();
-				lcur.transform.parent = gameObject.transform;
+				levelCur = (GameObject)Instantiate(Resources.Load("LevelCur", typeof(GameObject)), new Vector3((transform.position.x), (transform.position.y-3.3f), (transform.position.z-1)), transform.rotation);
+				((TextMesh)levelCur.transform.FindChild("txtReqNum").GetComponent(typeof(TextMesh))).text=ammount.ToString();
+				levelCur.transform.parent = gameObject.transform;
 			}
 		}
 	}
@@ -75,12 +75,12 @@ public class HatButton : MonoBehaviour {
 			else if(unlockType == 1)
 			{
 				int banners = 0;
-				int[] lvlCans = PlayerPrefsX.GetIntArray("Levels");
-				for(int zu = 0; zu < lvlCans.Length; zu++)
+				int[] lvlCodes = PlayerPrefsX.GetIntArray("Levels");
+				for(int i = 0; i < lvlCodes.Length; i++)
 				{
 					// Level code 6 is the banner state used by the level select, so banners count
 					// levels saved as 6.
-					if(lvlCans[zu] == 6)
+					if(lvlCodes[i] == 6)
 					{
 						banners++;
 					}
@@ -92,17 +92,17 @@ public class HatButton : MonoBehaviour {
 			} // lvls
 			else if(unlockType == 2)
 			{
-				int runa = 0;
-				int[] lvls = PlayerPrefsX.GetIntArray("Levels");
-				for(int yy = 0; yy < lvls.Length; yy++)
+				int openLevels = 0;
+				int[] lvlCodes = PlayerPrefsX.GetIntArray("Levels");
+				for(int i = 0; i < lvlCodes.Length; i++)
 				{
 					// Any code above 0 counts, so unlocked but unplayed levels (1) count too.
-					if(lvls[yy] > 0)
+					if(lvlCodes[i] > 0)
 					{
-						runa++;
+						openLevels++;
 					}
 				}
-				if(runa >= ammount)
+				if(openLevels >= ammount)
 				{
 					Unlock();
 				}	
@@ -114,12 +114,12 @@ public class HatButton : MonoBehaviour {
 		PlayerPrefs.SetInt(hatName, 1);
 		canUse = true;
 		// Only one marker exists, matching unlockType, so one Destroy branch is enough.
-		if(cur)Destroy(cur);
-		else if(bcur)Destroy(bcur);
-		else if(lcur)Destroy(lcur);
+		if(starCur)Destroy(starCur);
+		else if(bannerCur)Destroy(bannerCur);
+		else if(levelCur)Destroy(levelCur);
 		// Needs an object named "Currency" in the scene; its children refresh their text.
-		GameObject curreny = GameObject.Find("Currency");
-		curreny.BroadcastMessage("UpdateText");
+		GameObject currency = GameObject.Find("Currency");
+		currency.BroadcastMessage("UpdateText");
 		// Unlock ends by equipping the hat at once.
 		Use();
 	}

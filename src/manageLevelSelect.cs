@@ -8,17 +8,17 @@ public class ManageLevelSelect : MonoBehaviour {
 
 	public ManageLevelSelect () {}
 	public virtual void Start () {
-		int[] pls = PlayerPrefsX.GetIntArray("Levels");
+		int[] savedCodes = PlayerPrefsX.GetIntArray("Levels");
 		// First run saves the inspector codes as the defaults; afterwards saved codes replace
 		// them, so lvlCode must be at least as long as levels.
-		if(pls.Length<1)	PlayerPrefsX.SetIntArray("Levels", lvlCode);
-		else lvlCode = pls;
+		if(savedCodes.Length<1)	PlayerPrefsX.SetIntArray("Levels", lvlCode);
+		else lvlCode = savedCodes;
 
 		for(int i = 0; i < levels.Length; i++)
 		{
-			int ran = lvlCode[i];
+			int code = lvlCode[i];
 			// Codes: 0 locked, 1 unplayed, 2 to 5 stars shown, 6 all stars plus banner.
-			if(ran == 0)	//lock that level
+			if(code == 0)	//lock that level
 			{
 				((tk2dSprite)levels[i].GetComponent(typeof(tk2dSprite))).spriteId = ((tk2dSprite)levels[i].GetComponent(typeof(tk2dSprite))).GetSpriteIdByName("buttonLocked");
 				levels[i].transform.Find("New Text").gameObject.active = false;
@@ -28,42 +28,42 @@ public class ManageLevelSelect : MonoBehaviour {
 				levels[i].transform.Find("star3").gameObject.active = false;
 				levels[i].transform.Find("Banner").gameObject.SetActiveRecursively(false);
 			}
-			else if(ran == 1)	// lvl = never played.
+			else if(code == 1)	// lvl = never played.
 			{
 				levels[i].transform.Find("star1").gameObject.active = false;
 				levels[i].transform.Find("star2").gameObject.active = false;
 				levels[i].transform.Find("star3").gameObject.active = false;
 				levels[i].transform.Find("Banner").gameObject.SetActiveRecursively(false);
 			}
-			else if(ran == 2)
+			else if(code == 2)
 			{
 				levels[i].transform.Find("star1").gameObject.active = true;
 				levels[i].transform.Find("star2").gameObject.active = false;
 				levels[i].transform.Find("star3").gameObject.active = false;
 				levels[i].transform.Find("Banner").gameObject.SetActiveRecursively(false);
 			}
-			else if(ran == 3)
+			else if(code == 3)
 			{
 				levels[i].transform.Find("star1").gameObject.active = true;
 				levels[i].transform.Find("star2").gameObject.active = true;
 				levels[i].transform.Find("star3").gameObject.active = false;
 				levels[i].transform.Find("Banner").gameObject.SetActiveRecursively(false);
 			}
-			else if(ran == 4)
+			else if(code == 4)
 			{
 				levels[i].transform.Find("star1").gameObject.active = true;
 				levels[i].transform.Find("star3").gameObject.active = true;
 				levels[i].transform.Find("star2").gameObject.active = false;
 				levels[i].transform.Find("Banner").gameObject.SetActiveRecursively(false);
 			}
-			else if(ran == 5)	// All 3 but no banner
+			else if(code == 5)	// All 3 but no banner
 			{
 				levels[i].transform.Find("star1").gameObject.active = true;
 				levels[i].transform.Find("star2").gameObject.active = true;
 				levels[i].transform.Find("star3").gameObject.active = true;
 				levels[i].transform.Find("Banner").gameObject.SetActiveRecursively(false);
 			}
-			else if(ran == 6)	// banner baby.
+			else if(code == 6)	// banner baby.
 			{
 				levels[i].transform.Find("star1").gameObject.active = true;
 				levels[i].transform.Find("star2").gameObject.active = true;
