@@ -49,8 +49,7 @@ public class PlayerPrefsX : MonoBehaviour
 	{
 		if(PlayerPrefs.HasKey(key))
 		{
-			// "|"[0] is the char '|', which selects the Split(char) overload.
-			var stringArray = PlayerPrefs.GetString(key).Split("|"[0]);
+			var stringArray = PlayerPrefs.GetString(key).Split('|');
 			var intArray = new int[stringArray.Length];
 			for(var i = 0; i < stringArray.Length; i++)
 				intArray[i] = UnityBuiltins.parseInt(stringArray[i]);
@@ -101,7 +100,7 @@ public class PlayerPrefsX : MonoBehaviour
 	{
 		if(PlayerPrefs.HasKey(key))
 		{
-			var stringArray = PlayerPrefs.GetString(key).Split("|"[0]);
+			var stringArray = PlayerPrefs.GetString(key).Split('|');
 			var floatArray = new float[stringArray.Length];
 			for(var i = 0; i < stringArray.Length; i++)
 				floatArray[i] = UnityBuiltins.parseFloat(stringArray[i]);
@@ -139,7 +138,7 @@ public class PlayerPrefsX : MonoBehaviour
 
 	public static bool SetStringArray(string key, string[] stringArray)
 	{
-		return SetStringArray(key, stringArray, "\n"[0]);
+		return SetStringArray(key, stringArray, '\n');
 	}
 
 	public static string[] GetStringArray(string key, char separator)
@@ -152,7 +151,7 @@ public class PlayerPrefsX : MonoBehaviour
 	public static string[] GetStringArray(string key)
 	{
 		if(PlayerPrefs.HasKey(key))
-			return PlayerPrefs.GetString(key).Split("\n"[0]);
+			return PlayerPrefs.GetString(key).Split('\n');
 		return new string[0];
 	}
 
@@ -170,6 +169,6 @@ public class PlayerPrefsX : MonoBehaviour
 
 	public static string[] GetStringArray(string key, string defaultValue, int defaultSize)
 	{
-		return GetStringArray(key, "\n"[0], defaultValue, defaultSize);
+		return GetStringArray(key, '\n', defaultValue, defaultSize);
 	}
 }
