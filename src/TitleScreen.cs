@@ -59,7 +59,7 @@ public class TitleScreen : MonoBehaviour
         // the next scene loads.
         if (canTrans)
         {
-            if ((Application.platform == RuntimePlatform.Android) && Input.GetKey(KeyCode.Escape))
+            if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
                 Application.Quit();
             if (!trans)
             {
@@ -171,7 +171,7 @@ public class TitleScreen : MonoBehaviour
     {
         // A button only responds when its object is assigned; gamepad presses call Use at once and
         // start no fade.
-        if (((Input.GetButtonDown("O") || Input.GetKeyDown("o")) && O))
+        if ((Input.GetButtonDown("O") || Input.GetKeyDown("o")) && O)
         {
             theButton = O;
             // Both branches send Use; only a "Button" tag also resets the time scale.
@@ -183,7 +183,7 @@ public class TitleScreen : MonoBehaviour
             else
                 theButton.SendMessage("Use", SendMessageOptions.DontRequireReceiver);
         }
-        if (((Input.GetButtonDown("U") || Input.GetKeyDown("u")) && U))
+        if ((Input.GetButtonDown("U") || Input.GetKeyDown("u")) && U)
         {
             theButton = U;
             if (theButton.tag == "Button")
@@ -194,7 +194,7 @@ public class TitleScreen : MonoBehaviour
             else
                 theButton.SendMessage("Use", SendMessageOptions.DontRequireReceiver);
         }
-        if (((Input.GetButtonDown("Y") || Input.GetKeyDown("y")) && Y))
+        if ((Input.GetButtonDown("Y") || Input.GetKeyDown("y")) && Y)
         {
             theButton = Y;
             if (theButton.tag == "Button")
@@ -205,7 +205,7 @@ public class TitleScreen : MonoBehaviour
             else
                 theButton.SendMessage("Use", SendMessageOptions.DontRequireReceiver);
         }
-        if (((Input.GetButtonDown("A") || Input.GetKeyDown("a")) && A))
+        if ((Input.GetButtonDown("A") || Input.GetKeyDown("a")) && A)
         {
             theButton = A;
             if (theButton.tag == "Button")

@@ -12,7 +12,7 @@ public class TxtBanner : MonoBehaviour
         int banners = 0;
         int[] codes = PlayerPrefsX.GetIntArray("Levels");
         for (int i = 0; i < codes.Length; i++)
-            if ((codes[i] == 6))
+            if (codes[i] == 6)
                 banners++;
         (GetComponent(typeof(TextMesh)) as TextMesh).text = banners.ToString();
     }

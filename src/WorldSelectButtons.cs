@@ -17,7 +17,7 @@ public class WorldSelectButtons : MonoBehaviour
         {
             // A saved value above zero for this object's name counts as bought, so object names
             // must be unique per world.
-            if ((PlayerPrefs.GetInt(gameObject.name, 0) > 0 || unlocked))
+            if (PlayerPrefs.GetInt(gameObject.name, 0) > 0 || unlocked)
                 unlocked = true;
             if (!unlocked)
             {
@@ -49,7 +49,7 @@ public class WorldSelectButtons : MonoBehaviour
                 int stars = PlayerPrefs.GetInt("Stars", 0);
                 // The purchase popup opens only when enough stars are held; otherwise the press
                 // does nothing.
-                if ((stars >= ammount))
+                if (stars >= ammount)
                 {
                     // The popup is placed one unit behind the button on z and parented to it.
                     GameObject pop = Instantiate(Resources.Load("PurchasePopup", typeof(GameObject)), new Vector3(transform.position.x, (transform.position.y - 0.25f), (transform.position.z + 1)), transform.rotation) as GameObject;
