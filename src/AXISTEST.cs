@@ -3,7 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public class AXISTEST : MonoBehaviour {
 
-	public AXISTEST () {}
 	/// <summary>
 	/// Shows the raw "HOR" axis value on this object's TextMesh each frame.
 	/// </summary>

@@ -3,7 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public class BackToMenu : MonoBehaviour {
 
-	public BackToMenu () {}
 	public virtual void Update ()
 	{
 		// Escape is also the Android back key, so back quits the app.

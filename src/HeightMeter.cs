@@ -35,8 +35,6 @@ public class HeightMeter : MonoBehaviour {
 	private float sPerTop;
 	private float sPerBot;
 	
-	public HeightMeter () {
-	}
 	/// <summary>
 	/// Needs scene objects named "LavaMarker", "MarkerTop", "MarkerBottom" and one tagged "Player".
 	/// </summary>

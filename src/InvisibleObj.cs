@@ -1,14 +1,9 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class InvisibleObj : MonoBehaviour
 {
-	public InvisibleObj()
-	{
-	}
-
 	public virtual void Awake()
 	{
 		// Awake runs before the first rendered frame, so it never shows.
@@ -16,10 +11,6 @@ public class InvisibleObj : MonoBehaviour
 	}
 
 	public virtual void Update()
-	{
-	}
-
-	public virtual void Main()
 	{
 	}
 }

@@ -8,7 +8,6 @@ public class ManageUnlockables : MonoBehaviour {
 	/// </summary>
 	public tk2dSprite theHat;
 
-	public ManageUnlockables () {}
 	public virtual void Start () {
 		string hat = PlayerPrefs.GetString("CurHat", "NoHat");
 		theHat.spriteId = theHat.GetSpriteIdByName(hat);

@@ -8,7 +8,6 @@ public class MenuButtons : MonoBehaviour {
 	private bool canWork;
 
 
-	public MenuButtons () {}
 	public virtual void Start ()
 	{
 		// The pause screen child starts hidden; Use toggles it.

@@ -6,7 +6,6 @@ using UnityEngine;
 	public float life;
  	public Vector3 dir;
 
-	public MoveObj () {}
 	public virtual void Awake ()
 	{
 		if(dies)

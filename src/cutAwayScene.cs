@@ -4,7 +4,6 @@ using System.Collections;
 [System.Serializable]
 public class CutAwayScene : MonoBehaviour {
 
-	public CutAwayScene () {}
 	public virtual System.Collections.IEnumerator Start ()
 	{
 		// Waits a tenth of a second before loading the next scene by build index.

@@ -12,8 +12,6 @@ public class HatButton : MonoBehaviour {
 	private GameObject bannerCur;
 	private GameObject levelCur;
 
-	public HatButton () {
-	}
 	public virtual void Awake () {
 		// Without a set name, the hat uses the sprite's current definition name, which is also its
 		// PlayerPrefs key.

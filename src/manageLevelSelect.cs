@@ -6,7 +6,6 @@ public class ManageLevelSelect : MonoBehaviour {
 	public GameObject[] levels;
 	public int[] lvlCode;
 
-	public ManageLevelSelect () {}
 	public virtual void Start () {
 		int[] savedCodes = PlayerPrefsX.GetIntArray("Levels");
 		// First run saves the inspector codes as the defaults; afterwards saved codes replace
