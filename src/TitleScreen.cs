@@ -73,7 +73,7 @@ public class TitleScreen : MonoBehaviour
         }
         // No floor is applied; the volume keeps dropping by redSpd every frame.
         if (redVol)
-            audio.volume = (audio.volume - redSpd);
+            audio.volume -= redSpd;
     }
 
     public void Mouse()
@@ -83,7 +83,7 @@ public class TitleScreen : MonoBehaviour
             // The raycast uses this object's camera, so the script must sit on the camera.
             Ray ray = camera.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit = default(RaycastHit);
-            Debug.DrawRay(ray.origin, (ray.direction * 100), Color.cyan);
+            Debug.DrawRay(ray.origin, ray.direction * 100, Color.cyan);
             if (Physics.Raycast(ray, out hit, 100))
             {
                 if (hit.collider.tag == "Button")
@@ -116,7 +116,7 @@ public class TitleScreen : MonoBehaviour
                 {
                     Ray ray = camera.ScreenPointToRay(Input.GetTouch(c).position);
                     RaycastHit hit = default(RaycastHit);
-                    Debug.DrawRay(ray.origin, (ray.direction * 100), Color.cyan);
+                    Debug.DrawRay(ray.origin, ray.direction * 100, Color.cyan);
                     if (Physics.Raycast(ray, out hit, 100))
                     {
                         if (hit.collider.tag == "Button")
@@ -141,7 +141,7 @@ public class TitleScreen : MonoBehaviour
         if (trans)
         {
             // At 0.9 per second the screen is fully black after about 1.1 seconds.
-            alphaFadeValue = (alphaFadeValue + Mathf.Clamp01((Time.deltaTime * 0.9f)));
+            alphaFadeValue += Mathf.Clamp01(Time.deltaTime * 0.9f);
             GUI.color = new Color(0f, 0f, 0f, alphaFadeValue);
             GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), blackTexture);
             // Use is sent on every GUI event once alpha reaches 1, not just once.
@@ -152,7 +152,7 @@ public class TitleScreen : MonoBehaviour
         {
             // Starting at 1.1 and dropping 0.4 per second, the fade-in ends after about 2.75
             // seconds.
-            alphaFadeIn = (alphaFadeIn - Mathf.Clamp01((Time.deltaTime * 0.4f)));
+            alphaFadeIn -= Mathf.Clamp01(Time.deltaTime * 0.4f);
             GUI.color = new Color(0f, 0f, 0f, alphaFadeIn);
             GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), blackTexture);
             if (alphaFadeIn <= 0)

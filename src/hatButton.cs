@@ -32,13 +32,13 @@ public class HatButton : MonoBehaviour {
 			}
 			else if(unlockType == 1) // banners
 			{
-				bannerCur = (GameObject)Instantiate(Resources.Load("BannerCur", typeof(GameObject)), new Vector3((transform.position.x), (transform.position.y-3.3f), (transform.position.z-1)), transform.rotation);
+				bannerCur = (GameObject)Instantiate(Resources.Load("BannerCur", typeof(GameObject)), new Vector3(transform.position.x, (transform.position.y-3.3f), (transform.position.z-1)), transform.rotation);
 				((TextMesh)bannerCur.transform.FindChild("txtReqNum").GetComponent(typeof(TextMesh))).text=ammount.ToString();
 				bannerCur.transform.parent = gameObject.transform;
 			}
 			else if(unlockType == 2) // lvls
 			{
-				levelCur = (GameObject)Instantiate(Resources.Load("LevelCur", typeof(GameObject)), new Vector3((transform.position.x), (transform.position.y-3.3f), (transform.position.z-1)), transform.rotation);
+				levelCur = (GameObject)Instantiate(Resources.Load("LevelCur", typeof(GameObject)), new Vector3(transform.position.x, (transform.position.y-3.3f), (transform.position.z-1)), transform.rotation);
 				((TextMesh)levelCur.transform.FindChild("txtReqNum").GetComponent(typeof(TextMesh))).text=ammount.ToString();
 				levelCur.transform.parent = gameObject.transform;
 			}
