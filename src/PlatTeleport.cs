@@ -93,7 +93,7 @@ public class PlatTeleport : MonoBehaviour {
         repeatStopper = true;
     }
 
-       public void Teleporting (GameObject c) {
+    public void Teleporting (GameObject c) {
 
         Color color = managedColor;
         color.r -= upNum;
